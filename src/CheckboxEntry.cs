@@ -1,0 +1,95 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using TalnoNo;
+using TalnoNo.Sprites;
+
+namespace TalnoNo
+{
+    /// <summary>
+    /// Menu entry that flips a boolean when A is pressed and draws its label on the left with a
+    /// 50x50 box at the right edge.
+    /// </summary>
+    public class CheckboxEntry : MenuEntry
+    {
+        public bool isSelected;
+        
+        public CheckboxEntry(string text) : base(text)
+        {
+            boundary = new Vector2(270, 50);
+        }
+
+        public override void UpdateInput(float elapsedTime, InputManager inputManager)
+        {
+            // Polls all four controller indices, so any pad can toggle it; two pads pressing A in
+            // the same frame flip it twice and leave it unchanged.
+            for(int i = 0; i < 4; i++)
+            {
+                if (inputManager.PressA(i))
+                {
+                    Helpers.PlaySound(Assets.sound.clickbeep);
+                    isSelected = !isSelected;
+                    // The value passed here is -1, not a controller index.
+                    OnSelectEntry(-1);
+                }
+            }
+        }
+
+        public override void DrawButton(float screenTransition)
+        {
+            DrawButton(
+                screenTransition,
+                Constants.BUTTONBACKCOLOR,
+                new Color(255, 220, 0),
+                Constants.BUTTONTEXTCOLOR,
+                new Color(255, 255, 160),
+                new Vector2(0, 0)
+                );
+
+        }
+
+        public override void DrawButton(float screenTransition, Color unselectedColor, Color hoverColor, Color textUnselectedColor, Color textHoverColor, Vector2 offset)
+        {
+            Rectangle boundary = GetBoundary();
+            boundary.X += (int)offset.X;
+            boundary.Y += (int)offset.Y;
+            
+            Color textcolor = Helpers.fadeColor(Constants.UI_DESCRIPTIONTEXT, screenTransition);
+            // Outline is fully transparent, so the label reads as plain text while keeping the
+            // outline helper's alignment.
+            Color outlinecolor = Helpers.fadeColor(new Color(0, 0, 0, 0), screenTransition);
+            Color buttoncolor = Helpers.fadeColor(Color.White, screenTransition);
+            Vector2 textpos = new Vector2(boundary.X, boundary.Y + boundary.Height / 2);
+
+            Helpers.DrawStringOutline(Assets.serif, this.Text, textpos, textcolor, outlinecolor, 0.0f, TextAlign.leftCenter, Constants.FONTSIZE);
+
+            // Checkbox is a 50x50 square flush with the right edge of the 270x50 boundary, so the
+            // label and the box share one row.
+            Rectangle cbBoundary = new Rectangle(boundary.X + boundary.Width - 50, boundary.Y, 50, 50);
+            Vector2 cbPos = new Vector2(cbBoundary.X + cbBoundary.Width/2, cbBoundary.Y + cbBoundary.Height/2);
+            Helpers.Draw(Sprites.menu.checkboxBorder, cbPos, buttoncolor, 0.0f, 1.0f);
+
+            Color insideColor = Helpers.Lerp(Constants.UI_DARK, Constants.UI_DARKHOVER, this.selectionTransition);
+            insideColor = Helpers.fadeColor(insideColor, screenTransition);
+            Helpers.Draw(Sprites.menu.checkboxInside, cbPos, insideColor, 0.0f, 1.0f);
+
+            if (isSelected)
+            {
+                Color markercolor = Helpers.Lerp(Constants.UI_MARKER, Constants.UI_MARKERHOVER, this.SelectionTransition);
+                markercolor = Helpers.fadeColor(markercolor, screenTransition);
+                // Marker grows up to 10% while the entry is hovered, tracking the same transition
+                // as its colour.
+                float markerscale = Helpers.Lerp(1.0f, 1.1f, this.selectionTransition);
+
+                Helpers.Draw(Sprites.menu.checkboxMark, cbPos, markercolor, 0.0f, markerscale);
+            }
+
+
+        }
+
+
+
+    }
+}

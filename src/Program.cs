@@ -1,0 +1,24 @@
+#region Using Statements
+#endregion
+
+namespace TalnoNo
+{
+	internal static class Program
+	{
+		#region Entry Point
+
+		/// <summary>
+		/// The main entry point for the application.
+		/// </summary>
+		static void Main(string[] args)
+		{
+			// The using block disposes the game and its graphics resources when Run returns.
+			using (Game1 game = new Game1())
+            {
+				game.Run();
+			}
+		}
+
+		#endregion
+	}
+}
