@@ -172,7 +172,7 @@ namespace TalnoNo
             // activating a menu entry.
             delayTimer = 0.0f;
 
-            Microsoft.Xna.Framework.Graphics.Color playerColor = Helpers.GetPlayerColor(activatorIndex);
+            Color playerColor = Helpers.GetPlayerColor(activatorIndex);
 
             // The player is appended, so the new one is always at Count - 1.
             Constants.players.Add( new Player(playerColor, activatorIndex) );
@@ -313,26 +313,26 @@ namespace TalnoNo
                     Vector2 pos = new Vector2(startPos.X, ScreenManager.Game1.GraphicsDevice.Viewport.Height / 2);
 
                     // draw background white box
-                    Microsoft.Xna.Framework.Graphics.Color color = Helpers.fadeColor(Microsoft.Xna.Framework.Graphics.Color.White, Transition);
+                    Color color = Helpers.fadeColor(Color.White, Transition);
                     int width = 200;
                     Microsoft.Xna.Framework.Rectangle rect = new Microsoft.Xna.Framework.Rectangle((int)pos.X - (width/2), (int)pos.Y-160, width, 250);
-                    Helpers.Draw(Sprites.menu.largeDialogue, rect, color);
+                    Helpers.Draw(Sprites.menu.largeDialogue, rect, color, 0);
 
                     // draw background color box for name
 
                     int activatorIndex = Constants.players[i].controlIndex;
-                    Microsoft.Xna.Framework.Graphics.Color playerColor = Helpers.GetPlayerColor(activatorIndex);
+                    Color playerColor = Helpers.GetPlayerColor(activatorIndex);
                     playerColor = Helpers.fadeColor(playerColor, Transition);
                     Microsoft.Xna.Framework.Rectangle rect2 = new Microsoft.Xna.Framework.Rectangle((int)pos.X - (width/2), (int)pos.Y-210, width, 50); 
-                    Helpers.Draw(Sprites.portraits.background, rect2, playerColor);
+                    Helpers.Draw(Sprites.portraits.background, rect2, playerColor, 0);
 			
                     // draw white color for name text
-                    Microsoft.Xna.Framework.Graphics.Color white = Helpers.fadeColor(Microsoft.Xna.Framework.Graphics.Color.White, Transition);
+                    Color white = Helpers.fadeColor(Color.White, Transition);
 
                     // draw player name
                     Vector2 pos2 = startPos + new Vector2(0, -125);
 			
-			        Microsoft.Xna.Framework.Graphics.Color shadowColor = Helpers.fadeColor(new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, 64), Transition);
+			        Color shadowColor = Helpers.fadeColor(new Color(0, 0, 0, 64), Transition);
 			        Helpers.DrawString(Assets.serif, Constants.players[i].name, pos2 + new Vector2(2,2), shadowColor, 0, TextAlign.CenterCenter, 1.2f);
 			        Helpers.DrawString(Assets.serif, Constants.players[i].name, pos2, white,  0, TextAlign.CenterCenter, 1.2f);
 
@@ -344,10 +344,10 @@ namespace TalnoNo
 			        // draw ready button
 			        Vector2 joinPos = startPos + new Vector2(0, 112);
                     float readyScale = 3f + Helpers.Pulse(0.03f, 8);
-                    Microsoft.Xna.Framework.Graphics.Color bgColorJoin = Helpers.fadeColor(Constants.UI_DESCRIPTIONTEXT, Transition);
+                    Color bgColorJoin = Helpers.fadeColor(Constants.UI_DESCRIPTIONTEXT, Transition);
 			        Helpers.Draw(Sprites.particles.glow32, joinPos, bgColorJoin, 0, readyScale);
 			
-			        Microsoft.Xna.Framework.Graphics.Color colorJoin = Helpers.fadeColor(new Microsoft.Xna.Framework.Graphics.Color(0, 255, 0), Transition);
+			        Color colorJoin = Helpers.fadeColor(new Color(0, 255, 0), Transition);
 			        float glowScale = 1.5f + Helpers.Pulse(0.08f, 8);
 			        // The ring is rotated by controller index so it matches the pad's own player
 			        // light.
@@ -389,21 +389,21 @@ namespace TalnoNo
         {
             // Slot index is 0-based; the label shows it 1-based, e.g. slot 2 reads "Player 3".
             index++;
-            Microsoft.Xna.Framework.Graphics.Color shadowColor = Helpers.fadeColor(new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, 128), Transition);
+            Color shadowColor = Helpers.fadeColor(new Color(0, 0, 0, 128), Transition);
 
             // draw player number
             Vector2 pos2 = position;
             pos2.Y += Helpers.Pulse(3, 4);
             pos2.X += Helpers.Pulse(3, 2);
             float angle = (float)Helpers.Pulse(-0.05f, 2);
-            Microsoft.Xna.Framework.Graphics.Color cGreen = Helpers.fadeColor(new Microsoft.Xna.Framework.Graphics.Color(0, 255, 0), Transition);
+            Color cGreen = Helpers.fadeColor(new Color(0, 255, 0), Transition);
             Helpers.DrawStringOutline(Assets.serif, "Player "+index, pos2 + new Vector2(0, -60), cGreen, shadowColor, angle, TextAlign.CenterCenter, Constants.FONTSIZE);
 
             // draw pad icon
             Vector2 pos1 = position;
             pos1.Y += Helpers.Pulse(5, 4);
-            Microsoft.Xna.Framework.Graphics.Color white = Helpers.fadeColor(Microsoft.Xna.Framework.Graphics.Color.White, Transition);
-            Helpers.Draw(Sprites.keyboard.gamepad, pos1, white);
+            Color white = Helpers.fadeColor(Color.White, Transition);
+            Helpers.Draw(Sprites.keyboard.gamepad, pos1, white, 0, 1);
 
             // The stick swings around straight up (about -pi/2) by a pulse of 0.4 radians, and is
             // drawn 8 pixels out from its pivot along that angle.
@@ -422,7 +422,7 @@ namespace TalnoNo
             // draw A button to play
             Vector2 pos3 = position;
             pos3.Y += Helpers.Pulse(10, 4);
-            Helpers.Draw(Sprites.keyboard.buttonA, pos3 + new Vector2(0, 80), white);
+            Helpers.Draw(Sprites.keyboard.buttonA, pos3 + new Vector2(0, 80), white, 0, 1);
         }
 
 

@@ -164,7 +164,7 @@ namespace TalnoNo
         {
             // RandInt(4) is taken to yield 0 to 3; any other value falls through to the last tint.
             int wingType = Helpers.RandInt(4);
-            byte alpha = (byte)Helpers.RandInt(minAlpha, maxAlpha);
+            int alpha = Helpers.RandInt(minAlpha, maxAlpha);
             if (wingType == 0)
                 return new Color(0, 0, 0, alpha);
             else if (wingType == 1)

@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
-using TalnoNo.Sprites;
+using static TalnoNo.Sprites;
 
 namespace TalnoNo
 {
@@ -115,7 +115,7 @@ namespace TalnoNo
                 for(int i = 0; i < Constants.players.Count; i++)
                 {
                     // not ready, not this one
-                    if (Constants.players[i].playerState != PlayerState.ready)
+                    if (Constants.players[i].playerState != Player.PlayerState.normal)
                         continue;
 
                     // Using >= means ties, including everyone on zero points, go to the last
@@ -158,7 +158,7 @@ namespace TalnoNo
 
         public bool CheckPlayerCollision(Player player)
         {
-            if (player.playerState != PlayerState.ready)
+            if (player.playerState != Player.PlayerState.normal)
                 return false;
 
             // Collision is a 96-pixel radius around the boss centre.

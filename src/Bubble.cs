@@ -506,8 +506,8 @@ namespace TalnoNo
                 darkColor = Helpers.fadeColor(darkColor, p);
             }
 
-            Helpers.Draw(Sprites.bubble.glimmer64, position, lightColor, scale);
-            Helpers.Draw(Sprites.bubble.glimmer64, position, darkColor, rotation);
+            Helpers.Draw(Sprites.bubble.glimmer64, position, lightColor, scale, 1f);
+            Helpers.Draw(Sprites.bubble.glimmer64, position, darkColor, rotation, 1f);
         }
 
         public virtual void DrawEvilBubble(float elapsedTime, float transition)

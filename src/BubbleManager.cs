@@ -44,12 +44,12 @@ namespace TalnoNo
         {
             currentLevel = levelinfo;
             bubbles.Clear();
-            // Exploration levels are filled from their filters. Every other game type gets an
+            // Normal levels are filled from their filters. Every other game type gets an
             // empty pool to spawn into.
-            if (levelinfo.gametype == LevelInfo.GameType.Exploration)
+            if (levelinfo.gametype == LevelInfo.GameType.normal)
                 InitializeNormalLevel(levelinfo, players);
 
-            if (levelinfo.gametype != LevelInfo.GameType.Exploration)
+            if (levelinfo.gametype != LevelInfo.GameType.normal)
                 InitializeBossBattle(levelinfo, players);
         }
 
@@ -57,7 +57,7 @@ namespace TalnoNo
         {
             for (int j = 0; j < levelinfo.Filters.Length; j++)
             {
-                if (levelinfo.Filters[j].modetype == LevelFilter.ModeType.Multiples)
+                if (levelinfo.Filters[j].modetype == LevelFilter.ModeType.MathMultiple)
                     PopulateMultiples(levelinfo.Filters[j]);
 
                 if (levelinfo.Filters[j].modetype == LevelFilter.ModeType.Countries)
@@ -550,7 +550,7 @@ namespace TalnoNo
                 int halfSize = bubbleSize / 2 + bubbles[i].Size / 2;
                 // Distance to a bubble positioned later still uses its old position. The 128 is
                 // passed straight to GetDistance.
-                int distance = Helpers.GetDistance(position, bubbles[i].Position, 128);
+                float distance = Helpers.GetDistance(position, bubbles[i].Position, 128);
                 if (distance < halfSize)
                     return false;
             }
@@ -711,7 +711,7 @@ namespace TalnoNo
             int mode = Helpers.RandInt(currentLevel.Filters.Length);
 
             LevelFilter filter = currentLevel.Filters[mode];
-            if (filter.modetype == LevelFilter.ModeType.Multiples)
+            if (filter.modetype == LevelFilter.ModeType.MathMultiple)
             {
                 bool isGoodie = false;
                 int mathvalue = 0;

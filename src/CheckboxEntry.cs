@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using TalnoNo;
-using TalnoNo.Sprites;
+using static TalnoNo.Sprites;
 
 namespace TalnoNo
 {

@@ -35,7 +35,7 @@ namespace TalnoNo {
 			texts = new ComicText[] { Text };
 		}
 		
-		public ComicInfo(SpriteData sprite, Vector2 pos, float angle, float size, ComicText[] Texts)
+		public ComicInfo(SpriteData sprite, Vector2 pos, float angle, float size, params ComicText[] Texts)
         {
 			spritedata = sprite;
 			targetPosition = pos;

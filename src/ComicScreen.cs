@@ -54,7 +54,7 @@ namespace TalnoNo {
 			BaseConstructor(comicarray);
 		}
 		
-		public ComicScreen(ComicInfo[] comicarray, Vector2[] Playerpositions)
+		public ComicScreen(ComicInfo[] comicarray, params Vector2[] Playerpositions)
         {
 			this.UseScrollingBackground = true;
 			showPlayer = true;

@@ -498,9 +498,9 @@ namespace TalnoNo
             return (float)Math.Atan2(xProjection, yProjection);
         }
 
-        public static int GetBubbleSize(Entities.Bubble.BubbleSize bubbleSize)
+        public static int GetBubbleSize(Bubble.BubbleSize bubbleSize)
         {
-            if (bubbleSize == Entities.Bubble.BubbleSize.Small)
+            if (bubbleSize == Bubble.BubbleSize.Size64)
                 return 64;
             return 96;
         }

@@ -795,9 +795,9 @@ namespace TalnoNo
         }
         bool CheckVictory()
         {
-            // Only match levels can be won by collecting bubbles. Any other game type never ends
+            // Only normal levels can be won by collecting bubbles. Any other game type never ends
             // through this check.
-            if(GetCurrentLevel().gametype == LevelInfo.GameType.match)
+            if(GetCurrentLevel().gametype == LevelInfo.GameType.normal)
                 return this.bubbleManager.CheckVictory();
             return false;
         }

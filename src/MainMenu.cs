@@ -59,7 +59,7 @@ namespace TalnoNo
             entryUserChange.alignment = TextAlign.CenterCenter;
             MenuEntries.Add(entryUserChange);
 
-            PositionMenuItems();
+            PositionMenuItems(Vector2.Zero);
         }
 
         public override void Initialize()

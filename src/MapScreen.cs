@@ -265,7 +265,7 @@ namespace TalnoNo {
                 return;
             }
             showedComic = true;
-            LevelDefinition curLevel = level.GetCurrentLevel();
+            LevelInfo curLevel = level.GetCurrentLevel();
             // Levels without a comic go straight on without adding a screen.
             if(curLevel.comicScreen == null) {
                 return;
@@ -344,7 +344,7 @@ namespace TalnoNo {
                 // is dropped while transitioning off.
                 popOffset.Y += Helpers.PopLerp(-400, 50, 0, Transition);
             }
-            Helpers.Draw(Sprites.map.mainmap, center + popOffset, fade);
+            Helpers.Draw(Sprites.map.mainmap, center + popOffset, fade, 0, 1);
             DrawBorders();
             // Sparklers are advanced from Draw, so they spawn sparks once per drawn frame.
             for(int i = 0; i < waterSparklers.Length; i++) {
@@ -359,7 +359,7 @@ namespace TalnoNo {
             // The shadow is drawn first, 50 pixels lower, translucent black and slightly larger,
             // so the plane appears above the ground.
             Helpers.Draw(Sprites.map.tinyplane, playerPos + popOffset + new Vector2(0, 50), new Color(0,0,0,64), playerAngle, 1.1f);
-            Helpers.Draw(Sprites.map.tinyplane, playerPos + popOffset, Helpers.GetPlayerColor(0), playerAngle);
+            Helpers.Draw(Sprites.map.tinyplane, playerPos + popOffset, Helpers.GetPlayerColor(0), playerAngle, 1f);
             for(int r = 0; r < regions.Length; r++) {
                 regions[r].Draw();
             }
@@ -370,7 +370,7 @@ namespace TalnoNo {
                 Vector2 trialVersionPos = screenCenter + new Vector2(mainMapSize.X * -0.5f, mainMapSize.Y * -0.5f) + new Vector2(70, 110);
                 trialVersionPos.Y += Helpers.Pulse(2, 5);
                 float scale = 0.3f + Helpers.Pulse(0.05f, TRAVELTIME);
-                Helpers.Draw(Sprites.menu.trialversion, trialVersionPos, Helpers.fadeColor(Constants.TRIALCOLOR, Transition), scale);
+                Helpers.Draw(Sprites.menu.trialversion, trialVersionPos, Helpers.fadeColor(Constants.TRIALCOLOR, Transition), 0f, scale);
             }
             // On the way off, a white fill fades from opaque toward clear, which hides the map
             // behind the flash.
@@ -474,7 +474,7 @@ namespace TalnoNo {
             Vector2 finalPos = position;
             finalPos.X += Helpers.Pulse(swayX, swayXSpeed);
             finalPos.Y += Helpers.Pulse(swayY, swayYSpeed);
-            Helpers.Draw(spriteData, finalPos, color, angle);
+            Helpers.Draw(spriteData, finalPos, color, angle, 1f);
         }
     }
 
@@ -615,7 +615,7 @@ namespace TalnoNo {
                 // pushes it toward scale 2.
                 float popTransition = Helpers.PopLerp(0, 1.9f, 1.3f, availableTransition);
                 popTransition += Helpers.Pulse(0.05f, 9f);
-                Color innerC = new Color(255, 245, 180, (byte)(128 + Helpers.Pulse(32, 4)));
+                Color innerC = new Color(255, 245, 180, (int)(128 + Helpers.Pulse(32, 4)));
                 Vector2 arrowPos = position + new Vector2(0, -60);
                 arrowPos.Y += Helpers.Pulse(16, 9);
                 Color arrowColor = new Color(255, 250, 0);

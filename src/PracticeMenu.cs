@@ -346,7 +346,7 @@ namespace TalnoNo
             // All screens are cleared before the level is added, so leaving the level cannot
             // return to this menu underneath it.
             this.ScreenManager.KillAllScreens();
-            this.ScreenManager.AddScreen(new Level(info, Level.LevelType.practice));
+            this.ScreenManager.AddScreen(new Level(info, Level.LevelType.practice, 0));
         }
 
 

@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using TalnoNo.Sprites;
+using static TalnoNo.Sprites;
 
 namespace TalnoNo
 {

@@ -48,40 +48,40 @@ namespace TalnoNo
                 // text>".
                 if(text.Length > 0)
                     text += " and ";
-                if( level.Filters[i].modetype == LevelFilter.ModeType.MultiplesOf)
+                if( level.Filters[i].modetype == LevelFilter.ModeType.MathMultiple)
                 {
                     text += Resource.ModeMultiplesOf + " " + level.Filters[i].MathValue;
                     // Only values 2 to 10 have a spoken number; any other value shows text with no
-                    // sound. With several MultiplesOf filters, the last one with a sound bite
+                    // sound. With several MathMultiple filters, the last one with a sound bite
                     // wins.
                     switch(level.Filters[i].MathValue)
                     {
                         case 2:
-                            soundBiteIndex = (int)Assets.sound.sb_two;
+                            soundBiteIndex = (int)Assets.sound.numtwo;
                             break;
                         case 3:
-                            soundBiteIndex = (int)Assets.sound.sb_three;
+                            soundBiteIndex = (int)Assets.sound.numthree;
                             break;
                         case 4:
-                            soundBiteIndex = (int)Assets.sound.sb_four;
+                            soundBiteIndex = (int)Assets.sound.numfour;
                             break;
                         case 5:
-                            soundBiteIndex = (int)Assets.sound.sb_five;
+                            soundBiteIndex = (int)Assets.sound.numfive;
                             break;
                         case 6:
-                            soundBiteIndex = (int)Assets.sound.sb_six;
+                            soundBiteIndex = (int)Assets.sound.numsix;
                             break;
                         case 7:
-                            soundBiteIndex = (int)Assets.sound.sb_seven;
+                            soundBiteIndex = (int)Assets.sound.numseven;
                             break;
                         case 8:
-                            soundBiteIndex = (int)Assets.sound.sb_eight;
+                            soundBiteIndex = (int)Assets.sound.numeight;
                             break;
                         case 9:
-                            soundBiteIndex = (int)Assets.sound.sb_nine;
+                            soundBiteIndex = (int)Assets.sound.numnine;
                             break;
                         case 10:
-                            soundBiteIndex = (int)Assets.sound.sb_ten;
+                            soundBiteIndex = (int)Assets.sound.numten;
                             break;
                         default:
                             break;

@@ -1,0 +1,29 @@
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace TalnoNo.Tests
+{
+    [Collection("game")]
+    public class StartTests
+    {
+        readonly GameFixture fixture;
+
+        public StartTests(GameFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void BootChainReachesTitleScreenWithEverythingLoaded()
+        {
+            fixture.RunUntilTop<TitleScreen>();
+
+            Assert.Equal(16, Assets.sheet.Length);
+            Assert.All(Assets.sheet, Assert.NotNull);
+            Assert.All(new SpriteFont[] { Assets.serif, Assets.bitstream, Assets.din, Assets.dinBig, Assets.ventura }, Assert.NotNull);
+            Assert.NotNull(Assets.audioManager);
+            Assert.NotNull(Assets.particleManager);
+            Assert.NotNull(Constants.challengeScores);
+        }
+    }
+}
