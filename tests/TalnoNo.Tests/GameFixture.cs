@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -11,13 +13,17 @@ namespace TalnoNo.Tests
 {
     /// <summary>
     /// One real Game1 for the whole run (the game keeps its state in statics), saving into a
-    /// fresh temporary folder. Frames are driven through the game's own ScreenManager.
+    /// fresh temporary folder. A frame does what MonoGame's run loop does (SDL events, Update,
+    /// Draw) with a fixed 1/60 s step and no waiting; input comes from the gamepad stand-in.
     /// </summary>
     public sealed class GameFixture : IDisposable
     {
         public const float FRAME = 1f / 60f;
         public readonly Game1 Game;
         public readonly string SaveDir;
+        readonly object platform;
+        readonly MethodInfo pollEvents, doUpdate, doDraw;
+        TimeSpan total;
 
         public GameFixture()
         {
@@ -25,14 +31,46 @@ namespace TalnoNo.Tests
             Environment.SetEnvironmentVariable("TALNONO_SAVE_DIR", SaveDir);
             Game = new Game1();
             Game.RunOneFrame();
+            VirtualPads.Attach(2);
+
+            BindingFlags any = BindingFlags.NonPublic | BindingFlags.Instance;
+            platform = typeof(Game).GetField("Platform", any).GetValue(Game);
+            pollEvents = platform.GetType().GetMethod("SdlRunLoop", any);
+            doUpdate = typeof(Game).GetMethod("DoUpdate", any);
+            doDraw = typeof(Game).GetMethod("DoDraw", any);
+            Frames(2);
         }
 
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
-                Game.RunOneFrame();
+                pollEvents.Invoke(platform, null);
+                total += TimeSpan.FromSeconds(FRAME);
+                GameTime time = new GameTime(total, TimeSpan.FromSeconds(FRAME));
+                doUpdate.Invoke(Game, new object[] { time });
+                doDraw.Invoke(Game, new object[] { time });
             }
+        }
+
+        public void Seconds(float seconds)
+        {
+            Frames((int)(seconds / FRAME));
+        }
+
+        /// <summary>Holds these keys of the stand-in's key map for a few frames.</summary>
+        public void Hold(int frames, params Keys[] keys)
+        {
+            VirtualPads.Feed(new KeyboardState(keys));
+            Frames(frames);
+            VirtualPads.Feed(new KeyboardState());
+        }
+
+        /// <summary>Presses and releases keys of the stand-in's key map, then lets 5 frames pass.</summary>
+        public void Press(params Keys[] keys)
+        {
+            Hold(2, keys);
+            Frames(5);
         }
 
         /// <summary>Runs frames until the top screen is a T, or fails after maxFrames.</summary>
@@ -42,7 +80,7 @@ namespace TalnoNo.Tests
             {
                 if (Top() is T top)
                     return top;
-                Game.RunOneFrame();
+                Frames(1);
             }
             throw new Xunit.Sdk.XunitException("top screen is " + Top()?.GetType().Name + ", not " + typeof(T).Name);
         }

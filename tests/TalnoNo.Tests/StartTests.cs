@@ -24,6 +24,10 @@ namespace TalnoNo.Tests
             Assert.NotNull(Assets.audioManager);
             Assert.NotNull(Assets.particleManager);
             Assert.NotNull(Constants.challengeScores);
+
+            fixture.Press(Microsoft.Xna.Framework.Input.Keys.Enter);
+            fixture.RunUntilTop<Popup2>();
+            Assert.Contains(fixture.Screens(), screen => screen is NewProfileMenu);
         }
     }
 }
