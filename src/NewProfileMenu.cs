@@ -133,16 +133,6 @@ namespace TalnoNo
             this.ExitScreen();
         }
 
-        public override void Exited()
-        {
-            
-            // The chosen portrait is copied into the profile only when the screen exits, so it is
-            // not part of the profile while the screen is showing.
-            Constants.profileData.portraitIndex = portraitIndex;
-
-            base.Exited();
-        }
-
         public override void Update(float elapsedTime)
         {
             if (profileState == ProfileState.fanfare)
@@ -371,6 +361,11 @@ namespace TalnoNo
             if (hasConfirmed)
                 return;
             hasConfirmed = true;
+            // The chosen portrait goes into the profile before player 0 is made from it, and a
+            // profile from the chosen storage device is saved so the next start loads it.
+            Constants.profileData.portraitIndex = portraitIndex;
+            if (hasLoadedProfile)
+                StorageManager.SaveProfile(Constants.profileData);
             Helpers.ProfileChanged(Constants.controllingIndex);
             // Every screen, this one included, is removed before the next screen is pushed.
             ScreenManager.KillAllScreens();
