@@ -21,20 +21,15 @@ namespace TalnoNo
             boundary = new Vector2(270, 50);
         }
 
-        public override void UpdateInput(float elapsedTime, InputManager inputManager)
+        /// <summary>
+        /// The menu raises this for A on the selected entry only, so each press flips the box and
+        /// the handlers once.
+        /// </summary>
+        protected internal override void OnSelectEntry(int activator)
         {
-            // Polls all four controller indices, so any pad can toggle it; two pads pressing A in
-            // the same frame flip it twice and leave it unchanged.
-            for(int i = 0; i < 4; i++)
-            {
-                if (inputManager.PressA(i))
-                {
-                    Helpers.PlaySound(Assets.sound.clickbeep);
-                    isSelected = !isSelected;
-                    // The value passed here is -1, not a controller index.
-                    OnSelectEntry(-1);
-                }
-            }
+            Helpers.PlaySound(Assets.sound.clickbeep);
+            isSelected = !isSelected;
+            base.OnSelectEntry(activator);
         }
 
         public override void DrawButton(float screenTransition)
