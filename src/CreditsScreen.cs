@@ -39,7 +39,9 @@ namespace TalnoNo
             Vector2 point = Helpers.GetScreenCenter() + new Vector2(0, Helpers.PopLerp(-300, 50, 0, Transition));
             Helpers.DrawDialogue(point, WINDOWWIDTH, 400, 60, Resource.MenuCredits, Transition);
 
-            string credits = Resource.MenuTitle + "\n\n" + Resource.MenuTeltavelGamesSite + "\n\n" + Resource.Version;
+            // Wrapped to fit inside the window, as in Popup; the first line is the game's name, as
+            // in the window title.
+            string credits = Helpers.StringWrap("TalnoNo\n\n" + Resource.MenuTeltavelGamesSite + "\n\n" + Resource.Version, 467);
             Helpers.DrawString(Assets.serif, credits, point + new Vector2(0, -60), Helpers.fadeColor(Constants.UI_DESCRIPTIONTEXT, Transition), 0, TextAlign.CenterTop, Constants.TEXTBOXFONTSIZE);
         }
     }
