@@ -1169,8 +1169,8 @@ namespace TalnoNo
 
         public static float SetSliderTransition(int min, int max, float amount)
         {
-            // min is not used: the result is amount/max, and max 0 gives infinity or NaN.
-            return amount / max;
+            // Where amount lies between min (0) and max (1); max equal to min gives infinity or NaN.
+            return (amount - min) / (max - min);
         }
 
         /// <summary>

@@ -261,6 +261,9 @@ namespace TalnoNo
         // Initialized when level start
         void InitializeStage()
         {
+            // Practice wraps back to level 0 before anything is set up from GetCurrentLevel.
+            if (this.levelType == LevelType.practice && this.levelList.Count <= this.currentLevel)
+                this.currentLevel = 0;
             this.hintLines = null;
             if (GetCurrentLevel().LevelHint != null)
                 this.InitializeHint(GetCurrentLevel().LevelHint, GetCurrentLevel().LevelHintColor);
@@ -283,13 +286,11 @@ namespace TalnoNo
 
             // This check runs after the hint, bosses, geoscape and bubbles have been set up from
             // GetCurrentLevel, which falls back to the last entry once currentLevel is past the
-            // end. Practice wraps back to level 0 here. Challenge returns early so the sequence
-            // timer and infinite timer are left alone while the fanfare ends the run.
+            // end. Challenge returns early so the sequence timer and infinite timer are left
+            // alone while the fanfare ends the run.
             if (this.levelList.Count <= this.currentLevel)  // no more levels
             {
-                if (this.levelType == LevelType.practice)
-                    this.currentLevel = 0;
-                else if (this.levelType == LevelType.challenge)
+                if (this.levelType == LevelType.challenge)
                 {
                     return; //wait for the level to be over.
                 }

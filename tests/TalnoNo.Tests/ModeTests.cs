@@ -92,20 +92,21 @@ namespace TalnoNo.Tests
                 OpenFromMainMenu<PracticeMenu>(3);
                 Tap(Keys.Up);
                 Tap(Keys.Up);
-                StepHolding(60, Keys.Left);
+                StepHolding(12, Keys.Left);
                 Tap(Keys.Down);
                 Tap(Keys.Down);
                 Tap(Keys.Enter);
                 Level level = Top<Level>();
+
+                // The slider starts at 14 of 5..25; 0.2 of its length to the left is 10.
                 LevelFilter filter = level.GetCurrentLevel().Filters.Single();
                 Assert.Equal(LevelFilter.ModeType.GrammarVerbs, filter.modetype);
-                Assert.Equal(5, filter.MaxBubbles);
-
+                Assert.InRange(filter.MaxBubbles, 9, 10);
                 for (int round = 0; round < 2; round++)
                 {
                     Constants.players[0].Position = ControlTip;
                     Until(() => Goodies(level) > 0);
-                    Assert.Equal(5, Live(level).Count);
+                    Assert.Equal(filter.MaxBubbles, Live(level).Count);
                     while (Goodies(level) > 0)
                         Hit(level, true);
                 }
@@ -117,6 +118,25 @@ namespace TalnoNo.Tests
                 Top<MainMenu>();
                 Assert.DoesNotContain(fixture.Screens(), screen => screen is Level);
             });
+        }
+
+        [Fact]
+        public void PracticeOfAllStartsOverWithTheFirstContinentsMap()
+        {
+            NewGame();
+            LevelFilter[] filters = { new LevelFilter(LevelFilter.ModeType.Countries, Landmass.Africa), new LevelFilter(LevelFilter.ModeType.Countries, Landmass.Asia) };
+            Assets.screenManager.AddScreen(new Level(filters.Select(f => { f.MaxBubbles = 5; return new LevelInfo(f); }).ToArray(), Level.LevelType.practice, 0));
+            Level level = Top<Level>();
+            Constants.players[0].Position = ControlTip;
+            for (int round = 0; round < 3; round++)
+            {
+                Until(() => Goodies(level) > 0);
+                Assert.All(Live(level).Where(b => b.IsGoodie), b => Assert.Equal(filters[round % 2].Continent, ((CountryBubble)b).countryData.Continent));
+                object geoscape = typeof(Level).GetField("geoscape", Private).GetValue(level);
+                Assert.Same(round % 2 == 0 ? Sprites.geography.Africa.continent : Sprites.geography.Asia.continent, typeof(Geoscape).GetField("curBackdrop", Private).GetValue(geoscape));
+                while (Goodies(level) > 0)
+                    Hit(level, true);
+            }
         }
 
         [Theory]
