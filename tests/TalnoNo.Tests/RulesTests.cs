@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace TalnoNo.Tests
+{
+    /// <summary>The rules the modes rest on: which bubble is good, the clocks, winning and losing.</summary>
+    [Collection("game")]
+    public class RulesTests
+    {
+        readonly Driver game;
+
+        public RulesTests(GameFixture fixture)
+        {
+            game = new Driver(fixture);
+        }
+
+        static bool IsWord(Bubble bubble, Func<Word, bool> type)
+        {
+            return Array.Exists(Wordbank.words, word => word.Text == bubble.Text && type(word));
+        }
+
+        Level Play(Level.LevelType type, int bubbles = 6)
+        {
+            game.NewProfile();
+            LevelFilter filter = new LevelFilter(LevelFilter.ModeType.MathMultiple, 3);
+            filter.MaxBubbles = bubbles;
+            Level level = new Level(new[] { new LevelInfo(filter), new LevelInfo(filter) }, type, 0);
+            Assets.screenManager.AddScreen(level);
+            game.WaitForPlay(level);
+            return level;
+        }
+
+        static float Clock(Level level)
+        {
+            return Driver.Get<float>(level, "levelTimer");
+        }
+
+        [Fact]
+        public void EverySignHasGoodBubblesThatFitItAndBadOnesThatDoNot()
+        {
+            game.NewProfile();
+            var signs = new (LevelFilter filter, string text, Func<Bubble, bool> fits)[] {
+                (new LevelFilter(LevelFilter.ModeType.MathMultiple, 7), Resource.ModeMultiplesOf + " 7", b => int.Parse(b.Text) % 7 == 0),
+                (new LevelFilter(LevelFilter.ModeType.GrammarNouns), Resource.ModeNouns, b => IsWord(b, Helpers.IsNoun)),
+                (new LevelFilter(LevelFilter.ModeType.GrammarVerbs), Resource.ModeVerbs, b => IsWord(b, Helpers.IsVerb)),
+                (new LevelFilter(LevelFilter.ModeType.GrammarAdjectives), Resource.ModeAdjectives, b => IsWord(b, Helpers.IsAdjective)),
+                (new LevelFilter(LevelFilter.ModeType.Countries, Landmass.Europe), Resource.ModeCountries + " " + Resource.ContinentEurope,
+                    b => ((CountryBubble)b).countryData.Continent == Landmass.Europe) };
+            foreach (var sign in signs)
+            {
+                LevelInfo info = new LevelInfo(sign.filter);
+                SignManager signManager = new SignManager();
+                signManager.SetInfo(info);
+                Assert.Equal(sign.text, Driver.Get<string>(signManager, "text"));
+
+                BubbleManager bubbles = new BubbleManager();
+                bubbles.Initialize(info, Constants.players);
+                Assert.Equal(14, bubbles.Bubbles.Count);
+                Assert.All(bubbles.Bubbles, b => Assert.True(sign.fits(b) == b.IsGoodie, sign.text + ": " + b.Text));
+                Assert.Contains(bubbles.Bubbles, b => b.IsGoodie);
+                Assert.Contains(bubbles.Bubbles, b => !b.IsGoodie);
+            }
+        }
+
+        [Fact]
+        public void ABadBubbleKillsThePlaneOnlyAfterItsGracePeriod()
+        {
+            game.NewProfile();
+            Player plane = Driver.Plane;
+            plane.Initialize();
+            plane.ResetGracePeriod();
+            Bubble first = new Bubble("13", false, 1f);
+            Assert.False(first.Hit(plane));
+            Assert.Equal(Bubble.BubbleState.destroyed, first.bubblestate);
+            Assert.Equal(Player.PlayerState.normal, plane.playerState);
+
+            plane.Update(1f, new List<Bubble>());
+            Bubble second = new Bubble("13", false, 1f);
+            Assert.False(second.Hit(plane));
+            Assert.Equal(Bubble.BubbleState.markedEvil, second.bubblestate);
+            Assert.Equal(Player.PlayerState.dead, plane.playerState);
+        }
+
+        [Fact]
+        public void ChallengeClockCountsUpAndABadBubbleAddsThirtySeconds()
+        {
+            Level level = Play(Level.LevelType.challenge);
+            float start = Clock(level);
+            game.Run(60);
+            Assert.Equal(start + 1f, Clock(level), 2);
+            float before = Clock(level);
+            game.Touch(Driver.Find(level, false));
+            Assert.Equal(before + 12 * GameFixture.FRAME + Constants.CHALLENGE_PENALTY, Clock(level), 2);
+        }
+
+        [Fact]
+        public void InfiniteClockGivesTwoSecondsAGoodieAndALevelIsWonByItsLastGoodie()
+        {
+            Level level = Play(Level.LevelType.infinite);
+            Assert.Equal(10.9f, Clock(level), 1);
+            float before = Clock(level);
+            game.Touch(Driver.Find(level, true));
+            Assert.Equal(before - 12 * GameFixture.FRAME + 2f, Clock(level), 2);
+
+            while (Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count > 1)
+                game.Touch(Driver.Find(level, true));
+            Assert.Equal(Level.LevelState.normal, Driver.State(level));
+            game.Touch(Driver.Find(level, true));
+            Assert.Equal(Level.LevelState.victory, Driver.State(level));
+            Assert.NotNull(Driver.Find(level, false));
+
+            game.WaitForPlay(level);
+            Assert.Equal(9.9f, Clock(level), 1);
+        }
+
+        [Fact]
+        public void InfiniteRunIsLostWhenTheClockRunsOut()
+        {
+            Level level = Play(Level.LevelType.infinite, bubbles: 0);
+            game.Run(600);
+            Assert.Equal(Level.LevelState.normal, Driver.State(level));
+            game.Run(60);
+            Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
+            game.RunUntil<InfiniteReport>(3);
+        }
+
+        [Fact]
+        public void InfiniteRunIsLostByOneBadBubble()
+        {
+            Level level = Play(Level.LevelType.infinite);
+            game.Touch(Driver.Find(level, false));
+            Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
+            game.RunUntil<InfiniteReport>(3);
+        }
+    }
+}
