@@ -253,7 +253,7 @@ namespace TalnoNo.Tests
         }
 
         [Fact]
-        public void FullGameHasTwentyLevelsAndTheOctopusOnTheFifthTakesBackABubble()
+        public void FullGameHasTwentyLevelsAndTheOctopusOnTheFifthTakesBackABubbleAndHasAComicAfter()
         {
             FullGame(() =>
             {
@@ -263,11 +263,12 @@ namespace TalnoNo.Tests
                 Assert.Equal(new[] { 4, 10 }, Array.FindAll(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19 }, i => levels[i].bossList != null));
                 Assert.Single(Driver.Get<Boss[]>(level, "levelBoss"));
 
-                game.Touch(Driver.Find(level, true));
                 // After three seconds the octopus chases the plane, which may take goodies meanwhile.
                 int points = 0, goodies = 0;
                 for (int i = 0; i < 3000 && Driver.Plane.Points >= points; i++)
                 {
+                    if (Driver.Plane.Points == 0)
+                        game.Touch(Driver.Find(level, true));
                     points = Driver.Plane.Points;
                     goodies = Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count;
                     game.Run(1);
@@ -275,6 +276,12 @@ namespace TalnoNo.Tests
                 Assert.Equal(points - Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
                 Assert.Equal(Player.PlayerState.dead, Driver.Plane.playerState);
                 Assert.Equal(goodies + 1, Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count);
+
+                game.CollectAll(level);
+                Assert.Null(Driver.Get<Boss[]>(level, "levelBoss"));
+                game.RunUntil<ComicScreen>();
+                game.Press(Keys.Escape);
+                game.RunUntil<MapScreen>();
             });
         }
 
