@@ -182,7 +182,7 @@ namespace TalnoNo.Tests
             return level;
         }
 
-        /// <summary>Flies into the level's key (its position is private) and closes its popup.</summary>
+        /// <summary>Puts the plane on the level's key (its position is private) and closes its popup.</summary>
         void TakeKey<TKey>(Level level, string title) where TKey : Powerup
         {
             Powerup key = Driver.Get<List<Powerup>>(level, "powerups").Find(p => p is TKey);
@@ -212,6 +212,7 @@ namespace TalnoNo.Tests
             Level level = game.RunUntil<Level>();
             Assert.Equal(2, level.GetCurrentLevel().Filters[0].MathValue);
             game.FlyThroughControlTip(level);
+            Assert.Equal(SignManager.SignState.topWait, Driver.Get<SignManager>(level, "signManager").signstate);
             Assert.Equal(7, Driver.Bubbles(level).Count);
 
             Bubble good = Driver.Find(level, true);
