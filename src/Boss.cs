@@ -60,12 +60,12 @@ namespace TalnoNo
                     found = true;
                     return;
                 }
+                found = true;
                 for(int i = 0; i < Constants.players.Count; i++)
                 {
-                    Helpers.GetQuickDistance(position, SPAWNBUFFER, Constants.players[i].Position);
+                    if (Helpers.GetQuickDistance(position, SPAWNBUFFER, Constants.players[i].Position))
+                        found = false;
                 }
-
-                found = true;
             }
         }
 

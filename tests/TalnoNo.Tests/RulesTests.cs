@@ -134,5 +134,18 @@ namespace TalnoNo.Tests
             Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
             game.RunUntil<InfiniteReport>(3);
         }
+
+        [Fact]
+        public void TheOctopusAppearsAwayFromThePlanes()
+        {
+            game.NewProfile();
+            Driver.Plane.Position = Helpers.GetScreenCenter();
+            for (int i = 0; i < 50; i++)
+            {
+                Boss octopus = new Boss();
+                octopus.FindValidPosition();
+                Assert.False(Helpers.GetQuickDistance(Driver.Get<Vector2>(octopus, "position"), 384, Driver.Plane.Position));
+            }
+        }
     }
 }
