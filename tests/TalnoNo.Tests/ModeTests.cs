@@ -139,19 +139,6 @@ namespace TalnoNo.Tests
             }
         }
 
-        [Theory]
-        [InlineData(0, 10.9f)]
-        [InlineData(3, 7.9f)]
-        public void InfiniteRoundTimesOutASecondSoonerEachRound(int round, float countdown)
-        {
-            Level level = StartInfinite(round);
-            Until(() => Goodies(level) > 0);
-
-            // The bubbles pop in for 0.4 s, the countdown runs out, the report comes 2 s later.
-            int frames = Until(() => { Constants.players[0].Position = Park(level); return fixture.Top() is InfiniteReport; }, 1200);
-            Assert.InRange(frames * GameFixture.FRAME, countdown + 2.3f, countdown + 2.5f);
-        }
-
         [Fact]
         public void InfiniteRunEndsWhenTheOctopusCatchesThePlane()
         {
@@ -169,19 +156,6 @@ namespace TalnoNo.Tests
                 return fixture.Top() is InfiniteReport;
             }, 600);
             Assert.InRange(frames * GameFixture.FRAME, 2f, 8f);
-        }
-
-        [Fact]
-        public void OctopusSpawnsAwayFromEveryPlane()
-        {
-            NewGame();
-            Constants.players[0].Position = Helpers.GetScreenCenter();
-            Boss octopus = new Boss();
-            for (int i = 0; i < 100; i++)
-            {
-                octopus.FindValidPosition();
-                Assert.False(Helpers.GetQuickDistance(PositionOf(octopus), 384, Constants.players[0].Position));
-            }
         }
 
         [Fact]

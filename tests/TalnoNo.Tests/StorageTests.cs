@@ -98,6 +98,8 @@ namespace TalnoNo.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("TALNONO_SAVE_DIR", before);
+                StorageManager.SetUserDevice(ChooseDevice());
+                StorageManager.SetHighScoreDevice(ChooseDevice());
             }
         }
 
