@@ -9,62 +9,20 @@ using Xunit;
 namespace TalnoNo.Tests
 {
     /// <summary>
-    /// Drives levels for AdventureTests and RulesTests. A level frame draws slowly with the
-    /// software renderer, so the game's own Update runs every frame but only the first frame of
-    /// each new top screen, and one in DRAWEVERY, is drawn. Reflection reads a level's private
-    /// bubbles, state, timer and keys: nothing else shows where they are.
+    /// Drives levels for AdventureTests and RulesTests through the fixture's frames. Reflection
+    /// reads a level's private bubbles, state, timer and keys: nothing else shows where they are.
     /// </summary>
     sealed class Driver
     {
-        const int DRAWEVERY = 300;
         const BindingFlags ANY = BindingFlags.NonPublic | BindingFlags.Instance;
-        static int frames;
-        static Screen lastDrawnTop;
         readonly GameFixture fixture;
-        readonly object platform;
-        readonly MethodInfo pollEvents, doUpdate, doDraw;
 
         public Driver(GameFixture fixture)
         {
             this.fixture = fixture;
-            platform = typeof(Game).GetField("Platform", ANY).GetValue(fixture.Game);
-            pollEvents = platform.GetType().GetMethod("SdlRunLoop", ANY);
-            doUpdate = typeof(Game).GetMethod("DoUpdate", ANY);
-            doDraw = typeof(Game).GetMethod("DoDraw", ANY);
         }
 
         public static Player Plane { get { return Constants.players[0]; } }
-
-        public void Run(int count)
-        {
-            GameTime time = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(GameFixture.FRAME));
-            for (int i = 0; i < count; i++)
-            {
-                pollEvents.Invoke(platform, null);
-                doUpdate.Invoke(fixture.Game, new object[] { time });
-                if (++frames % DRAWEVERY == 0 || fixture.Top() != lastDrawnTop)
-                {
-                    lastDrawnTop = fixture.Top();
-                    doDraw.Invoke(fixture.Game, new object[] { time });
-                }
-            }
-        }
-
-        public void Press(params Keys[] keys)
-        {
-            VirtualPads.Feed(new KeyboardState(keys));
-            Run(2);
-            VirtualPads.Feed(new KeyboardState());
-            Run(5);
-        }
-
-        public T RunUntil<T>(int seconds = 20) where T : Screen
-        {
-            for (int i = 0; i < seconds * 60 && !(fixture.Top() is T); i++)
-                Run(1);
-            Assert.True(fixture.Top() is T, "top screen is " + fixture.Top()?.GetType().Name + ", not " + typeof(T).Name);
-            return (T)fixture.Top();
-        }
 
         public static T Get<T>(object owner, string field, Type declaring = null)
         {
@@ -75,7 +33,7 @@ namespace TalnoNo.Tests
         public void NewProfile(int progress = 0, bool challengeUnlock = false)
         {
             Assets.screenManager.KillAllScreens();
-            Run(1);
+            fixture.Frames(1);
             Constants.profileData = new ProfileData { name = "Tester", adventureProgress = progress, challengeUnlock = challengeUnlock };
             Constants.controllingIndex = 0;
             Constants.players = null;
@@ -108,7 +66,7 @@ namespace TalnoNo.Tests
         public void WaitForPlay(Level level)
         {
             for (int i = 0; i < 600 && State(level) != Level.LevelState.normal; i++)
-                Run(1);
+                fixture.Frames(1);
             Assert.Equal(Level.LevelState.normal, State(level));
         }
 
@@ -129,11 +87,11 @@ namespace TalnoNo.Tests
                 if (Math.Abs(Math.IEEERemainder(want - Plane.Angle, 2 * Math.PI)) < 0.3 && to.Length() > 40)
                     keys.Add(Keys.Z);
                 VirtualPads.Feed(new KeyboardState(keys.ToArray()));
-                Run(4);
+                fixture.Frames(4);
             }
             VirtualPads.Feed(new KeyboardState());
             WaitForPlay(level);
-            Run(50);
+            fixture.Frames(50);
         }
 
         /// <summary>
@@ -148,9 +106,9 @@ namespace TalnoNo.Tests
         public void PlaceAt(Vector2 position)
         {
             while (Plane.playerState != Player.PlayerState.normal)
-                Run(30);
+                fixture.Frames(30);
             Plane.Position = position;
-            Run(12);
+            fixture.Frames(12);
         }
 
         public void CollectAll(Level level)
@@ -177,7 +135,7 @@ namespace TalnoNo.Tests
         {
             game.NewProfile(progress, challengeUnlock);
             Helpers.StartAdventure(Assets.screenManager, progress);
-            Level level = game.RunUntil<Level>();
+            Level level = fixture.RunUntilTop<Level>(1200);
             game.FlyThroughControlTip(level);
             return level;
         }
@@ -188,9 +146,9 @@ namespace TalnoNo.Tests
             Powerup key = Driver.Get<List<Powerup>>(level, "powerups").Find(p => p is TKey);
             for (int i = 0; i < 10 && key.IsActive; i++)
                 game.PlaceAt(Driver.Get<Vector2>(key, "position", typeof(Powerup)));
-            Assert.Equal(title, Driver.Get<string>(game.RunUntil<UnlockPopup>(3), "title", typeof(Popup)));
-            game.Press(Keys.Enter);
-            game.RunUntil<Level>();
+            Assert.Equal(title, Driver.Get<string>(fixture.RunUntilTop<UnlockPopup>(180), "title", typeof(Popup)));
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<Level>(1200);
         }
 
         static void FullGame(Action test)
@@ -205,11 +163,11 @@ namespace TalnoNo.Tests
         {
             game.NewProfile();
             Assets.screenManager.AddScreen(new MainMenu());
-            game.RunUntil<MainMenu>();
-            game.Press(Keys.Enter);
-            game.RunUntil<ComicScreen>();
-            game.Press(Keys.Escape);
-            Level level = game.RunUntil<Level>();
+            fixture.RunUntilTop<MainMenu>(1200);
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<ComicScreen>(1200);
+            fixture.Press(Keys.Escape);
+            Level level = fixture.RunUntilTop<Level>(1200);
             Assert.Equal(2, level.GetCurrentLevel().Filters[0].MathValue);
             game.FlyThroughControlTip(level);
             Assert.Equal(SignManager.SignState.topWait, Driver.Get<SignManager>(level, "signManager").signstate);
@@ -227,11 +185,11 @@ namespace TalnoNo.Tests
             Assert.Equal(points + Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
 
             game.CollectAll(level);
-            game.RunUntil<MapScreen>();
+            fixture.RunUntilTop<MapScreen>(1200);
             Assert.Equal(1, Driver.Saved().adventureProgress);
-            game.Run(200);
-            game.Press(Keys.Enter);
-            game.RunUntil<Level>();
+            fixture.Frames(200);
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<Level>(1200);
             Assert.Equal(5, level.GetCurrentLevel().Filters[0].MathValue);
         }
 
@@ -240,17 +198,17 @@ namespace TalnoNo.Tests
         {
             Level level = Start(2);
             game.CollectAll(level);
-            game.RunUntil<MapScreen>();
+            fixture.RunUntilTop<MapScreen>(1200);
             Assert.Equal(3, Driver.Saved().adventureProgress);
-            game.Run(200);
-            game.Press(Keys.Enter);
-            game.RunUntil<ComicScreen>();
-            game.Press(Keys.Escape);
-            game.RunUntil<Level>();
+            fixture.Frames(200);
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<ComicScreen>(1200);
+            fixture.Press(Keys.Escape);
+            fixture.RunUntilTop<Level>(1200);
             game.WaitForPlay(level);
             Assert.All(Driver.Bubbles(level), b => Assert.IsType<CountryBubble>(b));
             game.CollectAll(level);
-            game.RunUntil<SellScreen>();
+            fixture.RunUntilTop<SellScreen>(1200);
         }
 
         [Fact]
@@ -272,7 +230,7 @@ namespace TalnoNo.Tests
                         game.Touch(Driver.Find(level, true));
                     points = Driver.Plane.Points;
                     goodies = Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count;
-                    game.Run(1);
+                    fixture.Frames(1);
                 }
                 Assert.Equal(points - Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
                 Assert.Equal(Player.PlayerState.dead, Driver.Plane.playerState);
@@ -280,9 +238,9 @@ namespace TalnoNo.Tests
 
                 game.CollectAll(level);
                 Assert.Null(Driver.Get<Boss[]>(level, "levelBoss"));
-                game.RunUntil<ComicScreen>();
-                game.Press(Keys.Escape);
-                game.RunUntil<MapScreen>();
+                fixture.RunUntilTop<ComicScreen>(1200);
+                fixture.Press(Keys.Escape);
+                fixture.RunUntilTop<MapScreen>(1200);
             });
         }
 
@@ -306,16 +264,16 @@ namespace TalnoNo.Tests
                 TakeKey<InfinitePowerup>(level, Resource.MenuInfiniteUnlockTitle);
                 Assert.True(Driver.Saved().infiniteUnlock);
                 game.CollectAll(level);
-                game.RunUntil<ComicScreen>();
+                fixture.RunUntilTop<ComicScreen>(1200);
                 Assert.Equal(0, Driver.Saved().adventureProgress);
-                game.Press(Keys.Escape);
-                game.RunUntil<AdventureEnd>();
+                fixture.Press(Keys.Escape);
+                fixture.RunUntilTop<AdventureEnd>(1200);
                 for (int story = 0; story < 17; story++)
-                    game.Press(Keys.Enter);
-                game.RunUntil<CreditsScreen>();
+                    fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<CreditsScreen>(1200);
                 Assert.Contains(fixture.Screens(), screen => screen is MainMenu);
-                game.Press(Keys.Enter);
-                game.RunUntil<MainMenu>();
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<MainMenu>(1200);
             });
         }
     }

@@ -15,15 +15,20 @@ namespace TalnoNo.Tests
     /// One real Game1 for the whole run (the game keeps its state in statics), saving into a
     /// fresh temporary folder. A frame does what MonoGame's run loop does (SDL events, Update,
     /// Draw) with a fixed 1/60 s step and no waiting; input comes from the gamepad stand-in.
+    /// Drawing the placeholder art in software is nearly all of a frame's time, so only the first
+    /// frame of each new top screen and one frame in DRAWEVERY are drawn.
     /// </summary>
     public sealed class GameFixture : IDisposable
     {
         public const float FRAME = 1f / 60f;
+        const int DRAWEVERY = 60;
         public readonly Game1 Game;
         public readonly string SaveDir;
         readonly object platform;
         readonly MethodInfo pollEvents, doUpdate, doDraw;
         TimeSpan total;
+        int frameCount;
+        Screen lastDrawnTop;
 
         public GameFixture()
         {
@@ -49,7 +54,11 @@ namespace TalnoNo.Tests
                 total += TimeSpan.FromSeconds(FRAME);
                 GameTime time = new GameTime(total, TimeSpan.FromSeconds(FRAME));
                 doUpdate.Invoke(Game, new object[] { time });
-                doDraw.Invoke(Game, new object[] { time });
+                if (++frameCount % DRAWEVERY == 0 || Top() != lastDrawnTop)
+                {
+                    lastDrawnTop = Top();
+                    doDraw.Invoke(Game, new object[] { time });
+                }
             }
         }
 
@@ -73,16 +82,23 @@ namespace TalnoNo.Tests
             Frames(5);
         }
 
-        /// <summary>Runs frames until the top screen is a T, or fails after maxFrames.</summary>
-        public T RunUntilTop<T>(int maxFrames = 600) where T : Screen
+        /// <summary>Runs frames until the condition holds and returns how many that took, or fails after maxFrames.</summary>
+        public int RunUntil(Func<bool> condition, int maxFrames = 900)
         {
-            for (int i = 0; i < maxFrames; i++)
+            int frames = 0;
+            for (; !condition(); frames++)
             {
-                if (Top() is T top)
-                    return top;
+                if (frames == maxFrames)
+                    throw new Xunit.Sdk.XunitException("not reached after " + maxFrames + " frames; top screen is " + Top()?.GetType().Name);
                 Frames(1);
             }
-            throw new Xunit.Sdk.XunitException("top screen is " + Top()?.GetType().Name + ", not " + typeof(T).Name);
+            return frames;
+        }
+
+        public T RunUntilTop<T>(int maxFrames = 600) where T : Screen
+        {
+            RunUntil(() => Top() is T, maxFrames);
+            return (T)Top();
         }
 
         public List<Screen> Screens()

@@ -25,23 +25,23 @@ namespace TalnoNo.Tests
                 Constants.challengeScores.scores[0].name = "Slowcoach";
                 Constants.challengeScores.scores[0].score = 95959;
                 OpenFromMainMenu<ChallengeMenu>(1);
-                Tap(Keys.Enter);
-                Level level = Top<Level>();
+                fixture.Press(Keys.Enter);
+                Level level = fixture.RunUntilTop<Level>();
                 Assert.Single(fixture.Screens());
 
                 int played = 0;
                 for (int mission = 0; mission < 3; mission++)
                 {
                     Assert.Equal(2, level.GetCurrentLevel().Filters.Length);
-                    Until(() => Goodies(level) > 0);
+                    fixture.RunUntil(() => Goodies(level) > 0);
                     if (mission == 0)
                         played += Hit(level, false);
                     while (Goodies(level) > 0)
                         played += Hit(level, true);
                 }
-                Step(300);
-                Tap(Keys.Enter);
-                Top<ChallengeMenu>();
+                fixture.Frames(300);
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<ChallengeMenu>();
 
                 // The bad bubble cost 30 s on top of the seconds played; the faster time ranks first.
                 ScoreEntry entry = Constants.challengeScores.scores[0];
@@ -63,19 +63,19 @@ namespace TalnoNo.Tests
                 Constants.infiniteScores.scores[1].name = "Rookie";
                 Constants.infiniteScores.scores[1].score = 500;
                 OpenFromMainMenu<InfiniteMenu>(2);
-                Tap(Keys.Enter);
-                Level level = Top<Level>();
+                fixture.Press(Keys.Enter);
+                Level level = fixture.RunUntilTop<Level>();
 
-                Until(() => Goodies(level) > 0);
+                fixture.RunUntil(() => Goodies(level) > 0);
                 while (Goodies(level) > 0)
                     Hit(level, true);
-                Until(() => Goodies(level) > 0);
+                fixture.RunUntil(() => Goodies(level) > 0);
                 Hit(level, true);
                 Hit(level, true);
                 Hit(level, false);
-                Top<InfiniteReport>(200);
-                Tap(Keys.Enter);
-                Top<InfiniteMenu>();
+                fixture.RunUntilTop<InfiniteReport>(200);
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<InfiniteMenu>();
 
                 // Round 1 reached (1000) and two bubbles in it (2 x 100); higher scores rank first.
                 Assert.Equal(new[] { "Ace", "Tester", "Rookie" }, Constants.infiniteScores.scores.Take(3).Select(s => s.name));
@@ -90,13 +90,14 @@ namespace TalnoNo.Tests
             FullGame(() =>
             {
                 OpenFromMainMenu<PracticeMenu>(3);
-                Tap(Keys.Up);
-                Tap(Keys.Up);
-                StepHolding(12, Keys.Left);
-                Tap(Keys.Down);
-                Tap(Keys.Down);
-                Tap(Keys.Enter);
-                Level level = Top<Level>();
+                fixture.Press(Keys.Up);
+                fixture.Press(Keys.Up);
+                fixture.Hold(12, Keys.Left);
+                fixture.Frames(5);
+                fixture.Press(Keys.Down);
+                fixture.Press(Keys.Down);
+                fixture.Press(Keys.Enter);
+                Level level = fixture.RunUntilTop<Level>();
 
                 // The slider starts at 14 of 5..25; 0.2 of its length to the left is 10.
                 LevelFilter filter = level.GetCurrentLevel().Filters.Single();
@@ -105,17 +106,17 @@ namespace TalnoNo.Tests
                 for (int round = 0; round < 2; round++)
                 {
                     Constants.players[0].Position = ControlTip;
-                    Until(() => Goodies(level) > 0);
+                    fixture.RunUntil(() => Goodies(level) > 0);
                     Assert.Equal(filter.MaxBubbles, Live(level).Count);
                     while (Goodies(level) > 0)
                         Hit(level, true);
                 }
-                Tap(Keys.Space);
-                Top<PauseScreen>();
-                Tap(Keys.Down);
-                Tap(Keys.Down);
-                Tap(Keys.Enter);
-                Top<MainMenu>();
+                fixture.Press(Keys.Space);
+                fixture.RunUntilTop<PauseScreen>();
+                fixture.Press(Keys.Down);
+                fixture.Press(Keys.Down);
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<MainMenu>();
                 Assert.DoesNotContain(fixture.Screens(), screen => screen is Level);
             });
         }
@@ -126,11 +127,11 @@ namespace TalnoNo.Tests
             NewGame();
             LevelFilter[] filters = { new LevelFilter(LevelFilter.ModeType.Countries, Landmass.Africa), new LevelFilter(LevelFilter.ModeType.Countries, Landmass.Asia) };
             Assets.screenManager.AddScreen(new Level(filters.Select(f => { f.MaxBubbles = 5; return new LevelInfo(f); }).ToArray(), Level.LevelType.practice, 0));
-            Level level = Top<Level>();
+            Level level = fixture.RunUntilTop<Level>();
             Constants.players[0].Position = ControlTip;
             for (int round = 0; round < 3; round++)
             {
-                Until(() => Goodies(level) > 0);
+                fixture.RunUntil(() => Goodies(level) > 0);
                 Assert.All(Live(level).Where(b => b.IsGoodie), b => Assert.Equal(filters[round % 2].Continent, ((CountryBubble)b).countryData.Continent));
                 object geoscape = typeof(Level).GetField("geoscape", Private).GetValue(level);
                 Assert.Same(round % 2 == 0 ? Sprites.geography.Africa.continent : Sprites.geography.Asia.continent, typeof(Geoscape).GetField("curBackdrop", Private).GetValue(geoscape));
@@ -143,13 +144,13 @@ namespace TalnoNo.Tests
         public void InfiniteRunEndsWhenTheOctopusCatchesThePlane()
         {
             Level level = StartInfinite(4);
-            Until(() => Goodies(level) > 0);
+            fixture.RunUntil(() => Goodies(level) > 0);
             Boss octopus = level.GetCurrentLevel().bossList.Single();
-            Step(30);
+            fixture.Frames(30);
 
             // Onto the octopus whenever no bubble is near it: the report comes 2 s after the
             // catch, before the round's 6.9 s could run out.
-            int frames = Until(() =>
+            int frames = fixture.RunUntil(() =>
             {
                 Vector2 at = PositionOf(octopus);
                 Constants.players[0].Position = Clear(at, Live(level)) ? at : Park(level);
@@ -194,12 +195,12 @@ namespace TalnoNo.Tests
                 Assets.screenManager.AddScreen(new MainMenu());
                 for (int panel = 1; panel <= 2; panel++)
                 {
-                    Tap(Keys.Right);
-                    Tap(Keys.Enter);
-                    Assert.IsType<Popup>(Top<Popup>());
+                    fixture.Press(Keys.Right);
+                    fixture.Press(Keys.Enter);
+                    Assert.IsType<Popup>(fixture.RunUntilTop<Popup>());
                     Assert.DoesNotContain(fixture.Screens(), screen => screen is HighScoreScreen);
-                    Tap(Keys.Escape);
-                    Top<MainMenu>();
+                    fixture.Press(Keys.Escape);
+                    fixture.RunUntilTop<MainMenu>();
                 }
             });
         }
@@ -217,15 +218,14 @@ namespace TalnoNo.Tests
     }
 
     /// <summary>
-    /// Drives levels quickly: steps the real game with input from the gamepad stand-in, drawing
-    /// only every 60th frame, and flies player 1 into bubbles through Level's own hit handling.
+    /// Drives levels: steps the real game through the fixture with input from the gamepad
+    /// stand-in, and flies player 1 into bubbles through Level's own hit handling.
     /// </summary>
     public abstract class LevelPlay
     {
         protected readonly GameFixture fixture;
         protected static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         protected static readonly Vector2 ControlTip = new Vector2(640, 260);
-        int stepped;
 
         protected LevelPlay(GameFixture fixture)
         {
@@ -236,7 +236,7 @@ namespace TalnoNo.Tests
         protected void NewGame()
         {
             if (Constants.challengeScores == null)
-                Top<TitleScreen>();
+                fixture.RunUntilTop<TitleScreen>();
             Assets.screenManager.KillAllScreens();
             fixture.Frames(1);
             Constants.profileData = new ProfileData { name = "Tester", challengeUnlock = true, infiniteUnlock = true, adventureProgress = 1 };
@@ -266,9 +266,9 @@ namespace TalnoNo.Tests
         {
             Assets.screenManager.AddScreen(new MainMenu());
             for (int i = 0; i < panel; i++)
-                Tap(Keys.Right);
-            Tap(Keys.Enter);
-            return Top<T>();
+                fixture.Press(Keys.Right);
+            fixture.Press(Keys.Enter);
+            return fixture.RunUntilTop<T>();
         }
 
         /// <summary>An infinite run from the given round, as InfiniteMenu starts one from 0.</summary>
@@ -277,62 +277,7 @@ namespace TalnoNo.Tests
             NewGame();
             LevelInfo[] rounds = Enumerable.Range(2, 6).Select(n => new LevelInfo(new LevelFilter(LevelFilter.ModeType.MathMultiple, n))).ToArray();
             Assets.screenManager.AddScreen(new Level(rounds, Level.LevelType.infinite, round));
-            return Top<Level>();
-        }
-
-        /// <summary>
-        /// fixture.Frames, but only every 60th frame is drawn: the placeholder art takes tens of
-        /// milliseconds a frame to draw in software, the game's logic well under one.
-        /// </summary>
-        protected void Step(int count)
-        {
-            object platform = typeof(Game).GetField("Platform", Private).GetValue(fixture.Game);
-            MethodInfo poll = platform.GetType().GetMethod("SdlRunLoop", Private);
-            MethodInfo update = typeof(Game).GetMethod("DoUpdate", Private);
-            for (int i = 0; i < count; i++)
-            {
-                if (++stepped % 60 == 0)
-                {
-                    fixture.Frames(1);
-                    continue;
-                }
-                poll.Invoke(platform, null);
-                update.Invoke(fixture.Game, new object[] { new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(GameFixture.FRAME)) });
-            }
-        }
-
-        protected void StepHolding(int count, params Keys[] keys)
-        {
-            VirtualPads.Feed(new KeyboardState(keys));
-            Step(count);
-            VirtualPads.Feed(new KeyboardState());
-            Step(5);
-        }
-
-        /// <summary>fixture.Press, stepped.</summary>
-        protected void Tap(params Keys[] keys)
-        {
-            StepHolding(2, keys);
-        }
-
-        /// <summary>fixture.RunUntilTop, stepped.</summary>
-        protected T Top<T>(int maxFrames = 600) where T : Screen
-        {
-            Until(() => fixture.Top() is T, maxFrames);
-            return (T)fixture.Top();
-        }
-
-        /// <summary>Steps until the condition holds and returns the frames that took, or fails.</summary>
-        protected int Until(Func<bool> condition, int maxFrames = 900)
-        {
-            int frames = 0;
-            for (; !condition(); frames++)
-            {
-                if (frames == maxFrames)
-                    throw new Xunit.Sdk.XunitException("condition not met after " + maxFrames + " frames");
-                Step(1);
-            }
-            return frames;
+            return fixture.RunUntilTop<Level>();
         }
 
         /// <summary>The level's bubbles that a plane can still touch.</summary>
@@ -376,7 +321,7 @@ namespace TalnoNo.Tests
                     .SelectMany(b => Offsets.Select(o => (bubble: b, spot: b.Position + o)))
                     .FirstOrDefault(t => Clear(t.spot, live.Where(o => o != t.bubble && !(goodie && o.IsGoodie))));
                 Constants.players[0].Position = pick.bubble != null ? pick.spot : Park(level);
-                Step(1);
+                fixture.Frames(1);
                 if (pick.bubble != null && pick.bubble.bubblestate != Bubble.BubbleState.normal)
                     return frame;
             }

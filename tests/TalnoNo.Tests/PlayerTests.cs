@@ -22,11 +22,11 @@ namespace TalnoNo.Tests
             NewGame();
             OpenFromMainMenu<Level>(0);
             Constants.players[0].Position = ControlTip;
-            Step(10);
-            Tap(Keys.X);
-            Top<AddPlayerScreen>();
+            fixture.Frames(10);
+            fixture.Press(Keys.X);
+            fixture.RunUntilTop<AddPlayerScreen>();
 
-            Tap(Keys.U);
+            fixture.Press(Keys.U);
             Assert.Equal(2, Constants.players.Count);
             Assert.Equal(1, Constants.players[1].controlIndex);
             Constants.players[1].portraitIndex = 8;
@@ -34,20 +34,20 @@ namespace TalnoNo.Tests
             TapPad2(10);
             Assert.Equal(0, Constants.players[1].portraitIndex);
             Assert.Equal(portrait, Constants.players[0].portraitIndex);
-            Tap(Keys.O);
-            Until(() => fixture.Screens().Count == 1);
+            fixture.Press(Keys.O);
+            fixture.RunUntil(() => fixture.Screens().Count == 1);
             Assert.InRange(ScoreRing(1, 1), 20, 500);
 
-            Tap(Keys.Space);
-            Top<PauseScreen>();
-            Tap(Keys.Enter);
-            Top<AddPlayerScreen>();
-            Tap(Keys.Enter);
+            fixture.Press(Keys.Space);
+            fixture.RunUntilTop<PauseScreen>();
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<AddPlayerScreen>();
+            fixture.Press(Keys.Enter);
             Assert.Single(Constants.players);
-            Tap(Keys.Enter);
-            Top<PauseScreen>();
-            Tap(Keys.Escape);
-            Until(() => fixture.Screens().Count == 1);
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<PauseScreen>();
+            fixture.Press(Keys.Escape);
+            fixture.RunUntil(() => fixture.Screens().Count == 1);
             Assert.Equal(0, ScoreRing(1, 1));
         }
 
@@ -55,7 +55,7 @@ namespace TalnoNo.Tests
         public void CompetitiveModesShowNoScoresForOnePlayer()
         {
             StartInfinite(0);
-            Step(30);
+            fixture.Frames(30);
             Assert.Equal(0, ScoreRing(0, 0));
             Constants.players.Add(new Player(Helpers.GetPlayerColor(1), 1));
             Assert.InRange(ScoreRing(0, 0) + ScoreRing(0, 1), 20, 500);
@@ -70,9 +70,9 @@ namespace TalnoNo.Tests
         {
             IntPtr pad = ((IntPtr[])typeof(VirtualPads).GetField("pads", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[1];
             SDL_JoystickSetVirtualButton(pad, button, 1);
-            Step(2);
+            fixture.Frames(2);
             SDL_JoystickSetVirtualButton(pad, button, 0);
-            Step(5);
+            fixture.Frames(5);
         }
 
         /// <summary>

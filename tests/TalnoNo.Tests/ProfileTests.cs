@@ -28,33 +28,33 @@ namespace TalnoNo.Tests
                 steps.SignOut();
                 steps.DeleteProfile();
                 steps.Show(new TitleScreen());
-                steps.Press(Keys.Enter);
-                steps.RunUntilTop<Popup2>();
-                steps.Press(Keys.Enter); // Yes: signs in, the storage device is chosen
-                NewProfileMenu card = steps.RunUntilTop<NewProfileMenu>();
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<Popup2>();
+                fixture.Press(Keys.Enter); // Yes: signs in, the storage device is chosen
+                NewProfileMenu card = fixture.RunUntilTop<NewProfileMenu>();
                 string tag = Gamer.SignedInGamers[PlayerIndex.One].Gamertag;
                 Assert.Equal(tag, Constants.profileData.name);
 
                 int start = steps.Field<int>(card, "portraitIndex");
-                steps.Press(Keys.Left);
-                steps.Press(Keys.Q);
+                fixture.Press(Keys.Left);
+                fixture.Press(Keys.Q);
                 Assert.Equal((start + 2) % 9, steps.Field<int>(card, "portraitIndex"));
-                steps.Press(Keys.Right);
-                steps.Press(Keys.E);
-                steps.Press(Keys.E);
+                fixture.Press(Keys.Right);
+                fixture.Press(Keys.E);
+                fixture.Press(Keys.E);
                 int chosen = (start + 8) % 9;
                 Assert.Equal(chosen, steps.Field<int>(card, "portraitIndex"));
 
-                steps.Press(Keys.Enter); // the fanfare plays before the adventure starts
+                fixture.Press(Keys.Enter); // the fanfare plays before the adventure starts
                 Assert.DoesNotContain(fixture.Screens(), screen => screen is Level);
-                steps.RunUntil(() => fixture.Screens().Any(screen => screen is Level));
+                fixture.RunUntil(() => fixture.Screens().Any(screen => screen is Level));
                 Assert.Equal(chosen, Constants.players[0].portraitIndex);
                 Assert.Equal(chosen, steps.SavedProfile().portraitIndex);
                 Assert.Equal(tag, steps.SavedProfile().name);
 
                 steps.Show(new TitleScreen());
-                steps.Press(Keys.Enter);
-                steps.RunUntilTop<MainMenu>();
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<MainMenu>();
                 Assert.Equal(tag, Constants.profileData.name);
                 Assert.Equal(chosen, Constants.profileData.portraitIndex);
             }
@@ -71,16 +71,16 @@ namespace TalnoNo.Tests
             steps.DeleteProfile();
             steps.UseSaveFolder(); // a device chosen earlier must not receive this profile either
             steps.Show(new TitleScreen());
-            steps.Press(Keys.Enter);
-            steps.RunUntilTop<Popup2>();
-            steps.Press(Keys.Left);
-            steps.Press(Keys.Enter);
+            fixture.Press(Keys.Enter);
+            fixture.RunUntilTop<Popup2>();
+            fixture.Press(Keys.Left);
+            fixture.Press(Keys.Enter);
 
-            steps.RunUntilTop<NewProfileMenu>();
+            fixture.RunUntilTop<NewProfileMenu>();
             Assert.Null(Gamer.SignedInGamers[PlayerIndex.One]);
             Assert.False(string.IsNullOrEmpty(Constants.profileData.name));
-            steps.Press(Keys.Enter);
-            steps.RunUntil(() => fixture.Screens().Any(screen => screen is Level));
+            fixture.Press(Keys.Enter);
+            fixture.RunUntil(() => fixture.Screens().Any(screen => screen is Level));
             Assert.False(File.Exists(steps.ProfileFile));
         }
 
@@ -94,14 +94,14 @@ namespace TalnoNo.Tests
                 Constants.profileData = new ProfileData { name = "Someone" };
                 Constants.shouldCheckSignIn = true; // as NewProfileMenu leaves it
                 steps.Show(new MainMenu());
-                steps.Press(Keys.Up);
-                steps.Press(Keys.Enter);
-                steps.RunUntilTop<Popup2>();
-                steps.Press(Keys.Enter);
+                fixture.Press(Keys.Up);
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<Popup2>();
+                fixture.Press(Keys.Enter);
 
-                steps.RunUntilTop<TitleScreen>();
-                steps.Press(Keys.Enter);
-                steps.RunUntilTop<NewProfileMenu>();
+                fixture.RunUntilTop<TitleScreen>();
+                fixture.Press(Keys.Enter);
+                fixture.RunUntilTop<NewProfileMenu>();
                 Assert.Equal(Gamer.SignedInGamers[PlayerIndex.One].Gamertag, Constants.profileData.name);
             }
             finally

@@ -9,10 +9,12 @@ namespace TalnoNo.Tests
     [Collection("game")]
     public class RulesTests
     {
+        readonly GameFixture fixture;
         readonly Driver game;
 
         public RulesTests(GameFixture fixture)
         {
+            this.fixture = fixture;
             game = new Driver(fixture);
         }
 
@@ -88,7 +90,7 @@ namespace TalnoNo.Tests
         {
             Level level = Play(Level.LevelType.challenge);
             float start = Clock(level);
-            game.Run(60);
+            fixture.Frames(60);
             Assert.Equal(start + 1f, Clock(level), 2);
             float before = Clock(level);
             game.Touch(Driver.Find(level, false));
@@ -119,11 +121,11 @@ namespace TalnoNo.Tests
         public void InfiniteRunIsLostWhenTheClockRunsOut()
         {
             Level level = Play(Level.LevelType.infinite, bubbles: 0);
-            game.Run(600);
+            fixture.Frames(600);
             Assert.Equal(Level.LevelState.normal, Driver.State(level));
-            game.Run(60);
+            fixture.Frames(60);
             Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
-            game.RunUntil<InfiniteReport>(3);
+            fixture.RunUntilTop<InfiniteReport>(180);
         }
 
         [Fact]
@@ -132,7 +134,7 @@ namespace TalnoNo.Tests
             Level level = Play(Level.LevelType.infinite);
             game.Touch(Driver.Find(level, false));
             Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
-            game.RunUntil<InfiniteReport>(3);
+            fixture.RunUntilTop<InfiniteReport>(180);
         }
 
         [Fact]
