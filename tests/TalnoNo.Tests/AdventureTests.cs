@@ -95,12 +95,25 @@ namespace TalnoNo.Tests
         }
 
         /// <summary>
-        /// Puts the plane on the bubble (after any respawn) and lets the level's own collision
-        /// check, which the plane runs about every eighth frame, find it.
+        /// Puts the plane (after any respawn) on the bubble at a spot clear of every other bubble,
+        /// parked while there is none, and lets the level's own collision check, which the plane
+        /// runs about every eighth frame, find it.
         /// </summary>
-        public void Touch(Bubble bubble)
+        public void Touch(Level level, Bubble bubble)
         {
-            PlaceAt(bubble.Position);
+            for (int i = 0; i < 600; i++)
+            {
+                List<Bubble> others = LevelPlay.Live(level).FindAll(b => b != bubble);
+                Vector2[] spots = Array.FindAll(Array.ConvertAll(LevelPlay.Offsets, o => bubble.Position + o), spot => LevelPlay.Clear(spot, others));
+                if (spots.Length > 0)
+                {
+                    PlaceAt(spots[0]);
+                    return;
+                }
+                Plane.Position = LevelPlay.Park(level);
+                fixture.Frames(1);
+            }
+            throw new Xunit.Sdk.XunitException("no spot on the bubble is clear of the others");
         }
 
         public void PlaceAt(Vector2 position)
@@ -114,7 +127,7 @@ namespace TalnoNo.Tests
         public void CollectAll(Level level)
         {
             for (int i = 0; i < 40 && State(level) == Level.LevelState.normal; i++)
-                Touch(Find(level, true));
+                Touch(level, Find(level, true));
             Assert.NotEqual(Level.LevelState.normal, State(level));
         }
     }
@@ -175,11 +188,11 @@ namespace TalnoNo.Tests
 
             Bubble good = Driver.Find(level, true);
             int points = Driver.Plane.Points;
-            game.Touch(good);
+            game.Touch(level, good);
             Assert.Equal(Bubble.BubbleState.destroyed, good.bubblestate);
             Assert.Equal(points + Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
             Bubble bad = Driver.Find(level, false);
-            game.Touch(bad);
+            game.Touch(level, bad);
             Assert.Equal(Bubble.BubbleState.markedEvil, bad.bubblestate);
             Assert.Equal(Player.PlayerState.dead, Driver.Plane.playerState);
             Assert.Equal(points + Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
@@ -227,7 +240,7 @@ namespace TalnoNo.Tests
                 for (int i = 0; i < 3000 && Driver.Plane.Points >= points; i++)
                 {
                     if (Driver.Plane.Points == 0)
-                        game.Touch(Driver.Find(level, true));
+                        game.Touch(level, Driver.Find(level, true));
                     points = Driver.Plane.Points;
                     goodies = Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count;
                     fixture.Frames(1);

@@ -281,7 +281,7 @@ namespace TalnoNo.Tests
         }
 
         /// <summary>The level's bubbles that a plane can still touch.</summary>
-        protected static List<Bubble> Live(Level level)
+        internal static List<Bubble> Live(Level level)
         {
             BubbleManager manager = (BubbleManager)typeof(Level).GetField("bubbleManager", Private).GetValue(level);
             return manager.Bubbles.Where(b => b.bubblestate != Bubble.BubbleState.destroyed && b.bubblestate != Bubble.BubbleState.popped).ToList();
@@ -293,19 +293,19 @@ namespace TalnoNo.Tests
         }
 
         /// <summary>No bubble is near enough to the spot for a plane there to touch it.</summary>
-        protected static bool Clear(Vector2 spot, IEnumerable<Bubble> others)
+        internal static bool Clear(Vector2 spot, IEnumerable<Bubble> others)
         {
             return others.All(o => Vector2.Distance(o.Position, spot) > 85);
         }
 
         /// <summary>A spot clear of every bubble, for player 1 to wait at.</summary>
-        protected static Vector2 Park(Level level)
+        internal static Vector2 Park(Level level)
         {
             List<Bubble> live = Live(level);
             return Enumerable.Range(0, 180).Select(i => new Vector2(100 + i % 18 * 60, 160 + i / 18 * 55)).FirstOrDefault(p => Clear(p, live));
         }
 
-        static readonly Vector2[] Offsets = { Vector2.Zero, new Vector2(30, 0), new Vector2(-30, 0), new Vector2(0, 30), new Vector2(0, -30) };
+        internal static readonly Vector2[] Offsets = { Vector2.Zero, new Vector2(30, 0), new Vector2(-30, 0), new Vector2(0, 30), new Vector2(0, -30) };
 
         /// <summary>
         /// Flies player 1 into a good or bad bubble, at a spot where it touches none it must not

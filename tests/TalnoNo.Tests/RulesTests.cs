@@ -93,7 +93,7 @@ namespace TalnoNo.Tests
             fixture.Frames(60);
             Assert.Equal(start + 1f, Clock(level), 2);
             float before = Clock(level);
-            game.Touch(Driver.Find(level, false));
+            game.Touch(level, Driver.Find(level, false));
             Assert.Equal(before + 12 * GameFixture.FRAME + Constants.CHALLENGE_PENALTY, Clock(level), 2);
         }
 
@@ -103,13 +103,13 @@ namespace TalnoNo.Tests
             Level level = Play(Level.LevelType.infinite);
             Assert.Equal(10.9f, Clock(level), 1);
             float before = Clock(level);
-            game.Touch(Driver.Find(level, true));
+            game.Touch(level, Driver.Find(level, true));
             Assert.Equal(before - 12 * GameFixture.FRAME + 2f, Clock(level), 2);
 
             while (Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count > 1)
-                game.Touch(Driver.Find(level, true));
+                game.Touch(level, Driver.Find(level, true));
             Assert.Equal(Level.LevelState.normal, Driver.State(level));
-            game.Touch(Driver.Find(level, true));
+            game.Touch(level, Driver.Find(level, true));
             Assert.Equal(Level.LevelState.victory, Driver.State(level));
             Assert.NotNull(Driver.Find(level, false));
 
@@ -132,7 +132,7 @@ namespace TalnoNo.Tests
         public void InfiniteRunIsLostByOneBadBubble()
         {
             Level level = Play(Level.LevelType.infinite);
-            game.Touch(Driver.Find(level, false));
+            game.Touch(level, Driver.Find(level, false));
             Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
             fixture.RunUntilTop<InfiniteReport>(180);
         }
