@@ -342,10 +342,10 @@ namespace TalnoNo
 
         public static class mainmenu
         {
-            public static readonly SpriteData adventure = new SpriteData(SpriteSheet.sheet5, 643, 1, 220, 330);
-            public static readonly SpriteData challenge = new SpriteData(SpriteSheet.sheet5, 1, 403, 220, 330);
-            public static readonly SpriteData infinite = new SpriteData(SpriteSheet.sheet5, 223, 403, 220, 330);
-            public static readonly SpriteData practice = new SpriteData(SpriteSheet.sheet5, 445, 403, 220, 330);
+            public static readonly SpriteData adventure = new SpriteData(SpriteSheet.sheet5, 643, 1, 200, 310);
+            public static readonly SpriteData challenge = new SpriteData(SpriteSheet.sheet5, 1, 403, 200, 310);
+            public static readonly SpriteData infinite = new SpriteData(SpriteSheet.sheet5, 223, 403, 200, 310);
+            public static readonly SpriteData practice = new SpriteData(SpriteSheet.sheet5, 445, 403, 200, 310);
         }
 
         public static class map
