@@ -121,6 +121,9 @@ namespace TalnoNo
             if (index > 0)
             {
                 Constants.players.RemoveAt(index);
+                // As in OnAddPlayer, the cooldown keeps other A presses this frame from removing the
+                // player that moves into this slot.
+                delayTimer = 0.0f;
 
                 Helpers.PlaySound(Assets.sound.clickerror);
 

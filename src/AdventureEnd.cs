@@ -99,9 +99,9 @@ namespace TalnoNo
             {
                 if (inputManager.PressB(index))
                 {
-                    // Nothing stops a repeat here, so pressing B on several controllers in one
-                    // frame calls ExitEpilogue once per press.
+                    // Returns at once, so B on several controllers in one frame exits only once.
                     ExitEpilogue();
+                    return;
                 }
             }
             base.UpdateMouseSelection(elapsedTime);

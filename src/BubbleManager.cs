@@ -673,7 +673,8 @@ namespace TalnoNo
         // bubble spawn (in course of the game)
         // /////////////////////////////////////////////////
         /// <summary>
-        /// Get a free bubble if it exists and set it active at the given position. If we hit the maxbubble count, will return false
+        /// Get a free bubble if it exists and set it active at the given position. If we hit the maxbubble count, or the level's
+        /// filters give no bubble data, will return false
         /// </summary>
         /// <param name="position"></param>
         /// <returns></returns>
@@ -689,6 +690,8 @@ namespace TalnoNo
 
             // init bubble
             tempBubble = GenerateBubbleData(tempBubble);
+            if (tempBubble == null)
+                return false;
             tempBubble.Speed = speed;
             tempBubble.Angle = angle;
             tempBubble.Position = position;

@@ -119,7 +119,7 @@ namespace TalnoNo
 		//
 		void OnDelete(object sender, EventArgs e)
 		{
-			string deleteThis = MenuEntries[selectedIndex].parameterString1;
+			string deleteThis = selectedIndex < 0 ? null : MenuEntries[selectedIndex].parameterString1;
 			string[] files = null;
 #if XBOX
 			files = StorageManager.ProfileList();
@@ -195,10 +195,10 @@ namespace TalnoNo
 				if (String.Compare(name, Constants.profileData.name, true) != 0)
 				{
 					//load new profile
-					bool worked;
-					ProfileData pd = StorageManager.LoadProfile(out worked);
+					bool isNew;
+					ProfileData pd = StorageManager.LoadProfile(out isNew);
 					//
-					if (pd != null)
+					if (pd != null && !isNew)
 					{
 						Constants.profileData = pd;
 						Helpers.ProfileChanged(activatorIndex);

@@ -159,7 +159,7 @@ namespace TalnoNo
             curIndex++;
 
             // The USA takes a second slot for Alaska, which flies in from the same start point.
-            if (country.CountryImage == Sprites.geography.America.usa)
+            if (country.CountryImage == Sprites.geography.America.usa && curIndex < displayCountries.Length)
             {
                 displayCountries[curIndex].Activate(Sprites.geography.America.alaska, startPos, new Vector2(122, 236), scaleY, "");
                 curIndex++;

@@ -862,8 +862,8 @@ namespace TalnoNo
         }
         /// <summary>
         /// Victory runs in steps: wait 0.7 seconds, reveal a step every 0.1 seconds, pop a step
-        /// every 0.3 seconds, then wait 1 second before the next level. victoryTimer is reset only
-        /// between steps, so it keeps counting until LevelVictory changes the state.
+        /// every 0.3 seconds, then wait 1 second before the next level. victoryTimer is reset between
+        /// steps and before LevelVictory, so the next win starts its wait from 0.
         /// </summary>
         void UpdateVictorySequence(float elapsedTime)
         {
@@ -911,6 +911,7 @@ namespace TalnoNo
                 victoryTimer += elapsedTime;
                 if (victoryTimer >= 1)
                 {
+                    victoryTimer = 0;
                     this.LevelVictory();
                 }
             }
@@ -1012,16 +1013,18 @@ namespace TalnoNo
             }
             
             // All four controller slots are polled, so any pad can pause the game or add players,
-            // even one that has not joined.
+            // even one that has not joined; the first press in a frame opens one screen.
             for (int i = 0; i < 4; i++)
             {
                 if (inputManager.PressStart(i))
                 {
                     this.OpenPauseScreen();
+                    break;
                 }
                 if (this.ShouldDrawJoin() && inputManager.PressX(i))
                 {
                     this.ScreenManager.AddScreen(new AddPlayerScreen());
+                    break;
                 }
             }
             for (int i = 0; i < Constants.players.Count; i++)

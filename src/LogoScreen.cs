@@ -43,8 +43,8 @@ namespace TalnoNo
 
         void GoToNextScreen()
         {
-            // Set before leaving so the timer check below cannot open a second title screen while
-            // this one fades out.
+            // Set before leaving so neither another A press in the same frame nor the timer check
+            // below can open a second title screen while this one fades out.
             isLoading = true;
             ExitScreen();
             this.ScreenManager.AddScreen(new TitleScreen());
@@ -60,7 +60,7 @@ namespace TalnoNo
         {
             for (int player = 0; player < 4; player++)
             {
-                if (inputManager.PressA(player))
+                if (inputManager.PressA(player) && !isLoading)
                 {
                     GoToNextScreen();
                 }

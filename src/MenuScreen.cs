@@ -160,8 +160,12 @@ namespace TalnoNo
 							selectedEntry = MenuEntries.Count-1;
 					}
 					
+					// The first pad to press A in a frame selects, once.
 					if (inputManager.PressA(i))
+					{
 						OnSelectEntry(selectedEntry, i);
+						break;
+					}
 				}
 				
 				for (int i=0; i < menuEntries.Count; i++)

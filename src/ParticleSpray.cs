@@ -36,6 +36,8 @@ namespace TalnoNo
             this.position = pos;
             this.totalTime = totaltime;
             this.intervalTime = intervaltime;
+            // A reused slot starts its own count, so it fires on its first update as a new one does.
+            this.currentInterval = 0;
             this.OnFire += new EventHandler<EventArgs>(ev.Invoke);
 
         }
@@ -49,8 +51,7 @@ namespace TalnoNo
         {
             if (isActive == false) { return; }
 
-            // currentInterval is not reset in Initialize, so a reused spray fires on its first
-            // update whenever the leftover value is zero or below.
+            // Initialize zeroes currentInterval, so a spray fires on its first update.
             currentInterval -= elapsedTime;
             if (currentInterval <= 0)
             {

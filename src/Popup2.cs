@@ -108,6 +108,7 @@ namespace TalnoNo
                 if (inputManager.PressA(i) == true)
                 {
                     OnSelectEntry(selectedEntry, i);
+                    break;
                 }
 
             }

@@ -96,8 +96,8 @@ namespace TalnoNo
 
             Rectangle rect = new Rectangle((int)position.X - size / 2, (int)position.Y - size / 2, size, size);
 
-            // Several players can intersect in one frame; each one triggers GotPowerup again
-            // because isActive is not rechecked inside the loop.
+            // Several players can intersect in one frame; the first one collects it and the loop
+            // stops there.
             for (int i = 0; i < Constants.players.Count; i++)
             {
                 if (Constants.players[i].playerState == Player.PlayerState.normal)
@@ -110,6 +110,7 @@ namespace TalnoNo
                         isActive = false;
                         GotPowerup();
                         Assets.particleManager.AddGoodieGet(position);
+                        break;
                     }
                 }
             }

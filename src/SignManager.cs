@@ -126,6 +126,7 @@ namespace TalnoNo
             // Half a sign height above the top edge, so the banner ends fully off screen before
             // hiding.
             endPos = new Vector2(startPos.X, -SIGNHEIGHT / 2);
+            sequenceTimer = 0;
             signState = SignState.leaving;
         }
 

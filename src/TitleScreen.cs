@@ -169,12 +169,14 @@ namespace TalnoNo
 
         public override void UpdateInput(float elapsedTime, InputManager inputManager)
         {
-            // Every controller is polled, so whichever one the player picks up can start the game.
+            // Every controller is polled, so whichever one the player picks up can start the game;
+            // the first one to press in a frame takes control.
             for (int i = 0; i < 4; i++)
             {
                 if (inputManager.PressA(i) || inputManager.PressStart(i))
                 {
                     GoToNextScreen(i);
+                    break;
                 }
             }
 

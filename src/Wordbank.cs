@@ -473,7 +473,7 @@ namespace TalnoNo
         new Word ("walk", Wordtype.Verb|Wordtype.Noun),
         new Word ("wander", Wordtype.Verb),
         new Word ("want", Wordtype.Verb|Wordtype.Noun),
-        new Word ("warm", Wordtype.Verb),
+        new Word ("warm", Wordtype.Verb|Wordtype.Adjective),
         new Word ("watch", Wordtype.Verb|Wordtype.Noun),
         new Word ("water", Wordtype.Verb|Wordtype.Noun),
         new Word ("wave", Wordtype.Verb|Wordtype.Noun),

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -64,6 +65,14 @@ namespace TalnoNo.Tests
                 Assert.Contains(bubbles.Bubbles, b => b.IsGoodie);
                 Assert.Contains(bubbles.Bubbles, b => !b.IsGoodie);
             }
+
+            // No word that fits a grammar sign is in its pool of bad bubbles.
+            foreach (var sign in signs[1..4])
+            {
+                List<string> baddies = new List<string>();
+                typeof(BubbleManager).GetMethod("PopulateBaddieWords", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new BubbleManager(), new object[] { baddies, sign.filter });
+                Assert.All(baddies, text => Assert.False(sign.fits(new Bubble(text, false, 1f)), sign.text + ": " + text));
+            }
         }
 
         [Fact]
@@ -115,6 +124,8 @@ namespace TalnoNo.Tests
 
             game.WaitForPlay(level);
             Assert.Equal(9.9f, Clock(level), 1);
+            game.CollectAll(level);
+            Assert.Equal(Level.LevelState.victory, Driver.State(level));
         }
 
         [Fact]
@@ -148,6 +159,19 @@ namespace TalnoNo.Tests
                 octopus.FindValidPosition();
                 Assert.False(Helpers.GetQuickDistance(Driver.Get<Vector2>(octopus, "position"), 384, Driver.Plane.Position));
             }
+        }
+
+        [Fact]
+        public void AReusedSprayFiresOnItsFirstUpdateAsANewOneDoes()
+        {
+            ParticleSpray spray = new ParticleSpray();
+            int fired = 0;
+            spray.Initialize(Vector2.Zero, 1f, 0.3f, (sender, e) => fired++);
+            while (spray.IsActive)
+                spray.Update(GameFixture.FRAME);
+            spray.Initialize(Vector2.Zero, 1f, 0.3f, (sender, e) => fired = -1);
+            spray.Update(GameFixture.FRAME);
+            Assert.Equal(-1, fired);
         }
     }
 }

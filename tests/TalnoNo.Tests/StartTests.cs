@@ -28,6 +28,10 @@ namespace TalnoNo.Tests
             fixture.Press(Microsoft.Xna.Framework.Input.Keys.Enter);
             fixture.RunUntilTop<Popup2>();
             Assert.Contains(fixture.Screens(), screen => screen is NewProfileMenu);
+
+            new Steps(fixture).Show(new LogoScreen());
+            fixture.Press(Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.U);
+            Assert.Single(fixture.Screens(), screen => screen is TitleScreen);
         }
     }
 }
