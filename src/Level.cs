@@ -955,12 +955,14 @@ namespace TalnoNo
                 for (int i = 0; i < levelBoss.Length; i++)
                 {
                     levelBoss[i].Update(elapsedTime);
-                    // A single timer shared by all bosses. After one boss checks collisions, the
-                    // others wait until the next 0.1-second tick.
-                    bossCollisionTimer -= elapsedTime;
+                    // A single timer shared by all bosses, lowered once a frame. On each 0.1-second
+                    // tick every boss checks collisions, and the last one restarts the timer.
+                    if (i == 0)
+                        bossCollisionTimer -= elapsedTime;
                     if (bossCollisionTimer <= 0)
                     {
-                        bossCollisionTimer = 0.1f;
+                        if (i == levelBoss.Length - 1)
+                            bossCollisionTimer = 0.1f;
                         for (int p = 0; p < Constants.players.Count; p++)
                         {
                             if (levelBoss[i].CheckPlayerCollision(Constants.players[p]))

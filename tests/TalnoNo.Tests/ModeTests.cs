@@ -157,6 +157,18 @@ namespace TalnoNo.Tests
                 return fixture.Top() is InfiniteReport;
             }, 600);
             Assert.InRange(frames * GameFixture.FRAME, 2f, 8f);
+
+            // From round 8 there are two, and the second catches too at MonoGame's own frame length.
+            level = StartInfinite(8);
+            fixture.RunUntil(() => Goodies(level) > 0);
+            Boss[] octopuses = level.GetCurrentLevel().bossList;
+            typeof(Boss).GetField("position", Private).SetValue(octopuses[0], new Vector2(-5000));
+            for (int i = 0; i < 12 && Constants.players[0].playerState == Player.PlayerState.normal; i++)
+            {
+                Constants.players[0].Position = PositionOf(octopuses[1]);
+                level.UpdateInput((float)TimeSpan.FromTicks(166667).TotalSeconds, Assets.screenManager.inputmanager);
+            }
+            Assert.Equal(Player.PlayerState.gameOver, Constants.players[0].playerState);
         }
 
         [Fact]
