@@ -49,10 +49,10 @@ namespace TalnoNo
                 if (i > 0) // players after the first
                 {
                     MenuEntry removePlayerButton = new MenuEntry(Resource.MenuAddPlayerRemove);
-                    removePlayerButton.Selected += OnSelectPortrait;
+                    removePlayerButton.Selected += OnRemovePlayer;
                     removePlayerButton.alignment = TextAlign.CenterCenter;
                     removePlayerButton.boundary = new Vector2(160, 160);
-                    // The player's list index is stored here and read back in OnSelectPortrait;
+                    // The player's list index is stored here and read back in OnRemovePlayer;
                     // removing a player shifts later indices, which is why the buttons are
                     // regenerated after removal.
                     removePlayerButton.parameter1 = i;
@@ -108,10 +108,10 @@ namespace TalnoNo
         }
 
         /// <summary>
-        /// Despite its name this handles the remove buttons: index 0 is refused, and any other
+        /// Handles the remove buttons: index 0 is refused, and any other
         /// index removes that player.
         /// </summary>
-        void OnSelectPortrait(object sender, EventArgs e)
+        void OnRemovePlayer(object sender, EventArgs e)
         {
             if (delayTimer < 1)
                 return;
@@ -340,9 +340,9 @@ namespace TalnoNo
 			        Helpers.DrawString(Assets.serif, Constants.players[i].name, pos2, white,  0, TextAlign.CenterCenter, 1.2f);
 
                     // draw portrait
-                    float dt = Helpers.Pulse(0.02f, 4f);
-                    Helpers.Draw(Sprites.portraits.background, startPos, playerColor, dt, 1);
-                    Helpers.Draw(Helpers.GetPortrait(Constants.players[i].portraitIndex), startPos, white, dt, 1);
+                    float portraitAngle = Helpers.Pulse(0.02f, 4f);
+                    Helpers.Draw(Sprites.portraits.background, startPos, playerColor, portraitAngle, 1);
+                    Helpers.Draw(Helpers.GetPortrait(Constants.players[i].portraitIndex), startPos, white, portraitAngle, 1);
 			
 			        // draw ready button
 			        Vector2 joinPos = startPos + new Vector2(0, 112);
@@ -376,8 +376,8 @@ namespace TalnoNo
                 // Matched by text, so the Done button alone gets the vertical bob.
                 if (MenuEntries[i].Text == Resource.MenuDone)
                 {
-                    Vector2 dt = new Vector2(0, Helpers.Pulse(4,4));
-                    MenuEntries[i].DrawButton(Transition, dt);
+                    Vector2 bobOffset = new Vector2(0, Helpers.Pulse(4,4));
+                    MenuEntries[i].DrawButton(Transition, bobOffset);
                 }
                 else
                 {

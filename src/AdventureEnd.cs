@@ -132,7 +132,7 @@ namespace TalnoNo
                 center.X += Helpers.Lerp(-800, 0, transition);
             }
 
-            float backgroundScale = Helpers.Pulse(.02f, 2);
+            float backgroundRotation = Helpers.Pulse(.02f, 2);
             Vector2 picPosition = center + new Vector2(0, -120);
             picPosition.Y += Helpers.Pulse(7, 1);
 
@@ -140,14 +140,14 @@ namespace TalnoNo
             // rim.
             if (story.drawBackground)
             {
-                Helpers.Draw(Sprites.portraits.background, picPosition, Helpers.fadeColor(Color.White, story.transition), backgroundScale, 1.45f);
-                Helpers.Draw(Sprites.portraits.background, picPosition, Helpers.fadeColor(new Color(70, 120, 170), story.transition), backgroundScale, 1.3f);
+                Helpers.Draw(Sprites.portraits.background, picPosition, Helpers.fadeColor(Color.White, story.transition), backgroundRotation, 1.45f);
+                Helpers.Draw(Sprites.portraits.background, picPosition, Helpers.fadeColor(new Color(70, 120, 170), story.transition), backgroundRotation, 1.3f);
             }
 
-            Helpers.Draw(story.sprite, picPosition + story.offset, Helpers.fadeColor(story.color, story.transition), backgroundScale, 1.3f);
+            Helpers.Draw(story.sprite, picPosition + story.offset, Helpers.fadeColor(story.color, story.transition), backgroundRotation, 1.3f);
 
-            Vector2 text = center + new Vector2(0, 20);
-            Helpers.DrawStringOutline(TalnoNo.Assets.serif, story.description, text, Helpers.fadeColor(new Color(255, 224, 0), story.transition), Helpers.fadeColor(Color.Black, story.transition), 0, TextAlign.CenterTop, 1.3f);
+            Vector2 textPos = center + new Vector2(0, 20);
+            Helpers.DrawStringOutline(TalnoNo.Assets.serif, story.description, textPos, Helpers.fadeColor(new Color(255, 224, 0), story.transition), Helpers.fadeColor(Color.Black, story.transition), 0, TextAlign.CenterTop, 1.3f);
         }
 
         public override void Draw(float elapsedTime)

@@ -459,11 +459,11 @@ namespace TalnoNo
             if (!ShouldDrawBubble())
                 return;
 
-            float ringScale = Helpers.Pulse(0.8f, 3);
-            Helpers.Draw(Sprites.bubble.Ring64, position, new Color(192, 192, 192), ringScale, transition);
+            float ringRotation = Helpers.Pulse(0.8f, 3);
+            Helpers.Draw(Sprites.bubble.Ring64, position, new Color(192, 192, 192), ringRotation, transition);
 
-            float bubbleScale = Helpers.Pulse(0.2f, 3);
-            Helpers.Draw(Sprites.bubble.Bubble64, position, Constants.BUBBLECOLOR, bubbleScale, transition);
+            float bubbleRotation = Helpers.Pulse(0.2f, 3);
+            Helpers.Draw(Sprites.bubble.Bubble64, position, Constants.BUBBLECOLOR, bubbleRotation, transition);
 
             // The glimmer is drawn only when fully in the normal state, never during the switch to
             // evil.
@@ -481,7 +481,7 @@ namespace TalnoNo
             if (glowTransition >= 1f)
                 return;
 
-            float scale = Helpers.Lerp(0.9f, -0.9f, glowTransition);
+            float lightRotation = Helpers.Lerp(0.9f, -0.9f, glowTransition);
             float rotation = Helpers.Lerp(3.54f, 2.84f, glowTransition);
 
             Color lightColor = Color.White;
@@ -506,7 +506,7 @@ namespace TalnoNo
                 darkColor = Helpers.fadeColor(darkColor, p);
             }
 
-            Helpers.Draw(Sprites.bubble.glimmer64, position, lightColor, scale, 1f);
+            Helpers.Draw(Sprites.bubble.glimmer64, position, lightColor, lightRotation, 1f);
             Helpers.Draw(Sprites.bubble.glimmer64, position, darkColor, rotation, 1f);
         }
 
@@ -515,14 +515,14 @@ namespace TalnoNo
             if (!ShouldDrawBubble())
                 return;
 
-            float ringScale = Helpers.Pulse(0.8f, 3);
-            Helpers.Draw(Sprites.bubble.Ring64, position, new Color(192, 192, 192), ringScale, transition);
+            float ringRotation = Helpers.Pulse(0.8f, 3);
+            Helpers.Draw(Sprites.bubble.Ring64, position, new Color(192, 192, 192), ringRotation, transition);
 
             float spikeRotation = Helpers.worldTime * 0.5f;
             Helpers.Draw(Sprites.bubble.Spikes64, position, Color.White, spikeRotation, transition);
 
-            float bubbleScale = Helpers.Pulse(0.2f, 3);
-            Helpers.Draw(Sprites.bubble.Bubble64, position, Constants.BADDIECOLOR, bubbleScale, transition);
+            float bubbleRotation = Helpers.Pulse(0.2f, 3);
+            Helpers.Draw(Sprites.bubble.Bubble64, position, Constants.BADDIECOLOR, bubbleRotation, transition);
         }
 
         /// <summary>

@@ -122,9 +122,9 @@ namespace TalnoNo
 
                 // The spikes pulse from a base scale of 1.2 with an amplitude of 0.2, on a timer
                 // separate from flagTimer.
-                float rotationScale = 1.2f + Helpers.Pulse(0.2f, 12);
+                float spikeScale = 1.2f + Helpers.Pulse(0.2f, 12);
                 for(int i=0; i<spikeArray.Length; i++){
-					spikeArray[i].Draw(this.position, angle, rotationScale);
+					spikeArray[i].Draw(this.position, angle, spikeScale);
 				}
 
             }

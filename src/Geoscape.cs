@@ -216,9 +216,8 @@ namespace TalnoNo
             // margin.
             pos.Y += Constants.TOPMARGIN / 2;
             float scaleY = (float)height / curBackdrop.rectangle.Height;
-            // Despite its name, scaleX is the backdrop width in pixels.
-            float scaleX = curBackdrop.rectangle.Width * scaleY;
-            Rectangle backdropPos = new Rectangle((int)pos.X - (int)scaleX / 2, (int)pos.Y - height / 2, (int)scaleX, height);
+            float backdropWidth = curBackdrop.rectangle.Width * scaleY;
+            Rectangle backdropPos = new Rectangle((int)pos.X - (int)backdropWidth / 2, (int)pos.Y - height / 2, (int)backdropWidth, height);
 
             Color backColor = Helpers.fadeColor(Constants.CONTINENTCOLOR, transition);
             Helpers.Draw(curBackdrop, backdropPos, backColor, 0f);

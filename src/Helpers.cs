@@ -491,11 +491,10 @@ namespace TalnoNo
         public static float GetVectorAngle(Vector2 position, Vector2 targetPosition)
         {
             Vector2 direction = targetPosition - position;
-            // The names are swapped, but the call is the standard Atan2(dy, dx).
-            float yProjection = direction.X;
-            float xProjection = direction.Y;
+            float xProjection = direction.X;
+            float yProjection = direction.Y;
 
-            return (float)Math.Atan2(xProjection, yProjection);
+            return (float)Math.Atan2(yProjection, xProjection);
         }
 
         public static int GetBubbleSize(Bubble.BubbleSize bubbleSize)

@@ -68,15 +68,15 @@ namespace TalnoNo
 			startMenuEntry.alignment = TextAlign.RightTop;
 			MenuEntries.Add(startMenuEntry);
 			
-			MenuEntry changeModeMenuEntry = new MenuEntry(Resource.MenuCancel);
-			changeModeMenuEntry.boundary = new Vector2(170, 50);
-			changeModeMenuEntry.alignment = TextAlign.leftTop;
+			MenuEntry exitMenuEntry = new MenuEntry(Resource.MenuCancel);
+			exitMenuEntry.boundary = new Vector2(170, 50);
+			exitMenuEntry.alignment = TextAlign.leftTop;
 
 			if (isInGame)
-				changeModeMenuEntry.Text = Resource.MenuMainMenu;
+				exitMenuEntry.Text = Resource.MenuMainMenu;
 			
-			changeModeMenuEntry.Selected += OnSelectExit;
-			MenuEntries.Add(changeModeMenuEntry);
+			exitMenuEntry.Selected += OnSelectExit;
+			MenuEntries.Add(exitMenuEntry);
 
 			PositionMenuItems(new Vector2());
 			
@@ -132,7 +132,7 @@ namespace TalnoNo
 		/// Returns null when the count is missing or not positive; rows past the array length are
 		/// dropped.
 		/// </summary>
-		private ScoreArray SortScoreArray(string rawScores)
+		private ScoreArray ParseScoreArray(string rawScores)
 		{
 			// Search for "totalscores=nn&"
 			int totalscoresCount = -1;
@@ -406,9 +406,9 @@ namespace TalnoNo
 				
 				deviousPos.Y += Helpers.Pulse(7, 4);
 				
-				float scale = Helpers.Pulse(0.04f, 2);
+				float textRot = Helpers.Pulse(0.04f, 2);
 				
-				Helpers.DrawString(Assets.serif, Resource.MenuScoreNoScores, deviousPos, color, scale, TextAlign.CenterCenter, 1.3f);
+				Helpers.DrawString(Assets.serif, Resource.MenuScoreNoScores, deviousPos, color, textRot, TextAlign.CenterCenter, 1.3f);
 				
 			}
 			
@@ -424,15 +424,15 @@ namespace TalnoNo
 				{
 					Color color = Helpers.fadeColor(new Color(255, 255, 128), Transition);
 				
-					float spin = Helpers.Lerp(1, 3, medalTransition);
+					float glowScale = Helpers.Lerp(1, 3, medalTransition);
 				
 					float rot = Helpers.worldTime * -1;
 				
-					Helpers.Draw(Sprites.particles.glow128, medalPos, color, rot, spin);
+					Helpers.Draw(Sprites.particles.glow128, medalPos, color, rot, glowScale);
 					
 					rot = Helpers.worldTime * .2f;
 					
-					Helpers.Draw(Sprites.particles.glow128, medalPos, color, rot, spin);
+					Helpers.Draw(Sprites.particles.glow128, medalPos, color, rot, glowScale);
 				
 					scale = Helpers.Lerp(scale, scale + .09f, medalTransition) + Helpers.Pulse(.03f, 10);
 				

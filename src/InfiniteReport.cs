@@ -20,9 +20,9 @@ namespace TalnoNo {
         public InfiniteReport(int curLevel, int curBonus,int players) {
             totalPlayers = players;
             Vector2 center = Helpers.GetScreenCenter();
-            Vector2 sz = center;
-            sz.X -= 200;
-            sz.Y -= 100;
+            Vector2 rowPos = center;
+            rowPos.X -= 200;
+            rowPos.Y -= 100;
             // Each level is worth 1000 points and each bonus 100. For example, level 7 with 12
             // bonuses gives 7000 + 1200 = 8200.
             int levelScore = curLevel * 1000;
@@ -32,9 +32,9 @@ namespace TalnoNo {
             // The last argument differs per row; the rows sit 50 and 130 pixels below the first
             // row.
             reports = new ReportEntry[3] {
-                new ReportEntry(Resource.MenuInfiniteLevelReached +" "+curLevel, sz, levelScore, 200),
-                new ReportEntry(Resource.MenuInfiniteBonus, sz + new Vector2(0, 50), bonusScore, 10),
-                new ReportEntry(Resource.MenuInfiniteTotalScore, sz + new Vector2(0, 130), ttlScore, 100),
+                new ReportEntry(Resource.MenuInfiniteLevelReached +" "+curLevel, rowPos, levelScore, 200),
+                new ReportEntry(Resource.MenuInfiniteBonus, rowPos + new Vector2(0, 50), bonusScore, 10),
+                new ReportEntry(Resource.MenuInfiniteTotalScore, rowPos + new Vector2(0, 130), ttlScore, 100),
             };
             MenuEntry done = new MenuEntry(Resource.MenuDone);
             done.Selected += OnSelectDone;

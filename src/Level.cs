@@ -586,7 +586,7 @@ namespace TalnoNo
             // the effect position and the message.
             Vector2 centerOfImpact = Constants.players[0].Position;
             bool isGoodieCalled = false;
-            bool goodCollision = false;
+            bool anyCollision = false;
             string messageString = "";
             Bubble collideBubble = null;
             int lastPlayer = 0;
@@ -598,13 +598,13 @@ namespace TalnoNo
                 if (this.levelState == LevelState.normal && collisionTimer <= 0)
                 {
                     Vector2 COI;
-                    bool isGood; ;
+                    bool isGood;
                     string message;
                     Bubble bubble;
                     bool result = Constants.players[i].UpdateBubbleCollision(elapsedTime, this.bubbleManager, out isGood, out COI, out message, out bubble);
                     if (result == true)
                     {
-                        goodCollision = true;
+                        anyCollision = true;
                         if (isGood == true)
                         {
                             isGoodieCalled = true;
@@ -635,7 +635,7 @@ namespace TalnoNo
 
 
 
-            if (goodCollision == true)
+            if (anyCollision == true)
             {
                 if (isGoodieCalled)
                 {
@@ -1094,11 +1094,11 @@ namespace TalnoNo
             bubblePosition.Y += Helpers.Pulse(8, 4);
             bubblePosition.X += Helpers.Pulse(4, 2);
             float transition = Helpers.PopLerp(0, 1.5f, 1, controlBubbleTransition);
-            float outlineOpacity = Helpers.Pulse(0.8f, 3);
-            Helpers.Draw(Sprites.bubble.Ring64, bubblePosition, new Color(192, 192, 192), outlineOpacity, transition);
-            float bubbleOpacity = Helpers.Pulse(0.2f, 3);
-            Helpers.Draw(Sprites.bubble.Bubble64, bubblePosition, Constants.BUBBLECOLOR, bubbleOpacity, transition);
-            Helpers.Draw(Sprites.monster.HeartFull, bubblePosition, new Color(240, 80, 80), bubbleOpacity, transition);
+            float outlineAngle = Helpers.Pulse(0.8f, 3);
+            Helpers.Draw(Sprites.bubble.Ring64, bubblePosition, new Color(192, 192, 192), outlineAngle, transition);
+            float bubbleAngle = Helpers.Pulse(0.2f, 3);
+            Helpers.Draw(Sprites.bubble.Bubble64, bubblePosition, Constants.BUBBLECOLOR, bubbleAngle, transition);
+            Helpers.Draw(Sprites.monster.HeartFull, bubblePosition, new Color(240, 80, 80), bubbleAngle, transition);
         }
 
         //draw

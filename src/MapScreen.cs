@@ -640,8 +640,8 @@ namespace TalnoNo {
             if(flagpoleTransition <= 0) {
                 return;
             }
-            float p1 = Helpers.PopLerp(0, 1.6f, 1, flagpoleTransition);
-            Helpers.Draw(Sprites.map.flagpole, position + offset, fade, flagWiggle, p1,TextAlign.CenterBottom);
+            float polePop = Helpers.PopLerp(0, 1.6f, 1, flagpoleTransition);
+            Helpers.Draw(Sprites.map.flagpole, position + offset, fade, flagWiggle, polePop,TextAlign.CenterBottom);
             if(flagTransition <= 0) {
                 return;
             }

@@ -418,8 +418,8 @@ namespace TalnoNo
                 Helpers.DrawString(TalnoNo.Assets.serif, Constants.profileData.name, name, Color.Black, 0, TextAlign.leftTop, Constants.TEXTBOXFONTSIZE);
             }
 
-            // The portrait pulse amplitude scales with portraitTransition, up to 4% at 1.
-            float portraitScale = Helpers.Pulse(Helpers.Lerp(0, .04f, portraitTransition), 3);
+            // The portrait wobble angle grows with portraitTransition, up to 0.04 at 1.
+            float portraitRotation = Helpers.Pulse(Helpers.Lerp(0, .04f, portraitTransition), 3);
 
             Color col = Helpers.GetPlayerColor((Constants.controllingIndex));
             col = Helpers.fadeColor(col, Transition);
@@ -428,8 +428,8 @@ namespace TalnoNo
             picPosition += offset;
             if (profileState != ProfileState.loading)
             {
-                Helpers.Draw(Sprites.portraits.background, picPosition, col, portraitScale, 1);
-                Helpers.Draw(Helpers.GetPortrait(portraitIndex), picPosition, c, portraitScale, 1);
+                Helpers.Draw(Sprites.portraits.background, picPosition, col, portraitRotation, 1);
+                Helpers.Draw(Helpers.GetPortrait(portraitIndex), picPosition, c, portraitRotation, 1);
             }
 
             if (profileState == ProfileState.normal)

@@ -191,7 +191,7 @@ namespace TalnoNo
             Helpers.DrawDialogue(center, 400, 550, 90, Resource.MenuTitle, Transition);
 
             // Make the fuzz zoom on selected items
-            float pulseTimer = Helpers.Pulse(.03f, 6f);
+            float catAngle = Helpers.Pulse(.03f, 6f);
 
             // The cat is anchored to the "Return to Game" entry, 30 pixels below it, and moves
             // with the same slide as the dialogue.
@@ -208,7 +208,7 @@ namespace TalnoNo
                 catOrigin.Y += Helpers.Pulse(Helpers.Lerp(0, 4, MenuEntries[3].SelectionTransition), 3);
             }
 
-            Helpers.Draw(Sprites.menu.cat, catOrigin, Helpers.fadeColor(new Color(190, 180, 150), Transition), pulseTimer, 
+            Helpers.Draw(Sprites.menu.cat, catOrigin, Helpers.fadeColor(new Color(190, 180, 150), Transition), catAngle, 
                 catScale, TextAlign.CenterBottom);
 
             if (Helpers.IsDemo)

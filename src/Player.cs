@@ -696,16 +696,12 @@ namespace TalnoNo
             UpdateJoyControls(elapsedTime, inputManager);
         }
 
-        /// <summary>
-        /// A local named position shadows the field; this.position is the plane, position is the
-        /// stick vector.
-        /// </summary>
         private void UpdateJoyControls(float elapsedTime, InputManager inputManager)
         {
             bool isControlling = false;
 
-            Vector2 position = new Vector2();
-            position = inputManager.JoyPosition(controlIndex);
+            Vector2 stickPosition = new Vector2();
+            stickPosition = inputManager.JoyPosition(controlIndex);
          
             isControlling = inputManager.JoyThrustHeld(controlIndex);
 
@@ -720,10 +716,10 @@ namespace TalnoNo
 
             // Thrust still updates with the stick centred; only steering needs a deflection beyond
             // the deadzone.
-            if (!Helpers.IsDeadzoneValid(position))
+            if (!Helpers.IsDeadzoneValid(stickPosition))
                 return;
 
-            float newangle = Helpers.GetVectorAngle(this.position, this.position + position);
+            float newangle = Helpers.GetVectorAngle(this.position, this.position + stickPosition);
             // Negated because stick Y points up while screen Y points down.
             newangle *= -1;
             float diff;

@@ -127,8 +127,8 @@ namespace TalnoNo
 
             // Fraction of the warning window left, from 1 at four seconds down to near 0, so the
             // buzzer grows quieter as time runs out; at 2 seconds left the volume is 0.5.
-            float whichFreq = levelTimer / (float)BUZZERTOLERANCE;
-            float vol = Helpers.Lerp(0f, 1f, whichFreq);
+            float fractionLeft = levelTimer / (float)BUZZERTOLERANCE;
+            float vol = Helpers.Lerp(0f, 1f, fractionLeft);
 
             // Re-arms the buzzer so it sounds at most once every half second while the timer is in
             // range.

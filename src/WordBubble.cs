@@ -77,18 +77,18 @@ namespace TalnoNo
 
         public override void DrawNormalBubble(float elapsedTime, float transition)
         {
-            float wordScale = Helpers.Pulse(0.05f, 2f, flagTimer);
+            float wordAngle = Helpers.Pulse(0.05f, 2f, flagTimer);
             // Taken to grow through 1.3 before settling at 1 as transition rises, giving the plate
             // a pop.
             float emptyScale = Helpers.PopLerp(0.5f, 1.3f, 1f, transition);
 
             Vector2 pos = position;
 
-            Helpers.Draw(Sprites.bubble.wordPlate, pos, Color.White, wordScale, emptyScale);
+            Helpers.Draw(Sprites.bubble.wordPlate, pos, Color.White, wordAngle, emptyScale);
             
 			// Switches to the hazard colour as soon as the evil fade begins.
 			Color bubbleColor = evilTransition <= 0 ? Constants.BUBBLECOLOR : Constants.BADDIECOLOR;
-            Helpers.Draw(Sprites.bubble.wordBox, pos, bubbleColor, wordScale, emptyScale);
+            Helpers.Draw(Sprites.bubble.wordBox, pos, bubbleColor, wordAngle, emptyScale);
         
 			float ts = Helpers.PopLerp(0f, textSize + 0.3f, textSize, transition);
 			
@@ -103,8 +103,8 @@ namespace TalnoNo
 
             Vector2 textPos = position;
 
-            Helpers.DrawString(Assets.serif, text, textPos + new Vector2(3f, 3f), textOutlineColor, wordScale, TextAlign.CenterCenter, ts);
-            Helpers.DrawStringOutline(Assets.serif, text, textPos, textColor, textOutlineColor, wordScale, TextAlign.CenterCenter, ts);         
+            Helpers.DrawString(Assets.serif, text, textPos + new Vector2(3f, 3f), textOutlineColor, wordAngle, TextAlign.CenterCenter, ts);
+            Helpers.DrawStringOutline(Assets.serif, text, textPos, textColor, textOutlineColor, wordAngle, TextAlign.CenterCenter, ts);         
 
             if (evilTransition > 0)
             {
@@ -112,7 +112,7 @@ namespace TalnoNo
 
                 for (int i = 0; i < spikeArray.Length; i++)
                 {
-                    spikeArray[i].Draw(position, wordScale, scale);
+                    spikeArray[i].Draw(position, wordAngle, scale);
                 }
             }
         }
