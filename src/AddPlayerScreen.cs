@@ -398,7 +398,7 @@ namespace TalnoNo
             Vector2 pos2 = position;
             pos2.Y += Helpers.Pulse(3, 4);
             pos2.X += Helpers.Pulse(3, 2);
-            float angle = (float)Helpers.Pulse(-0.05f, 2);
+            float angle = Helpers.Pulse(-0.05f, 2);
             Color cGreen = Helpers.fadeColor(new Color(0, 255, 0), Transition);
             Helpers.DrawStringOutline(Assets.serif, "Player "+index, pos2 + new Vector2(0, -60), cGreen, shadowColor, angle, TextAlign.CenterCenter, Constants.FONTSIZE);
 
@@ -410,9 +410,8 @@ namespace TalnoNo
 
             // The stick swings around straight up (about -pi/2) by a pulse of 0.4 radians, and is
             // drawn 8 pixels out from its pivot along that angle.
-            float stickAngle = -1.57f + (float)Helpers.Pulse(0.4f, 2);
-            Vector2 offset = new Vector2(-31, -10);
-            Vector2 stickPos = pos1 + offset;
+            float stickAngle = -1.57f + Helpers.Pulse(0.4f, 2);
+            Vector2 stickPos = pos1 + new Vector2(-31, -10);
             stickPos.Y += (float)Math.Sin(stickAngle) * -8;
             stickPos.X += (float)Math.Cos(stickAngle) * -8;
             Helpers.Draw(Sprites.keyboard.gamepadStick, stickPos, white, stickAngle * -1, 1, TextAlign.leftCenter);

@@ -58,7 +58,7 @@ namespace TalnoNo
 
         public void PlaySound(Assets.sound soundname)
         {
-            soundBank.PlayCue(((Assets.sound)soundname).ToString());
+            soundBank.PlayCue(soundname.ToString());
         }
 
         public void PlaySound(Assets.sound soundname, float pitch)
@@ -68,7 +68,7 @@ namespace TalnoNo
                 // pitch is clamped to 0 to 1 before being passed to the cue's xPitch variable.
                 pitch = Helpers.Clamp(pitch, 0, 1);
 
-                Cue sound = soundBank.GetCue(((Assets.sound)soundname).ToString());
+                Cue sound = soundBank.GetCue(soundname.ToString());
                 sound.SetVariable("xPitch", pitch);
                 sound.Play();
             }
@@ -91,7 +91,7 @@ namespace TalnoNo
         {
             try
             {
-                return soundBank.GetCue(((Assets.sound)soundname).ToString());
+                return soundBank.GetCue(soundname.ToString());
             }
             catch
             {
@@ -106,7 +106,7 @@ namespace TalnoNo
 
         public void PlayMusic(Music cue)
         {
-            musicCue = soundBank.GetCue(((Music)cue).ToString());
+            musicCue = soundBank.GetCue(cue.ToString());
             musicCue.Play();
         }
 

@@ -92,7 +92,7 @@ namespace TalnoNo
             // Gentle rocking of 0.05 radians driven by flagTimer. The plate, flag, text and spikes
             // all share this angle.
             float angle = Helpers.Pulse(0.05f, 2, flagTimer);
-            float scale = (float)Helpers.PopLerp(0.5f, 1.3f, 1, transition);
+            float scale = Helpers.PopLerp(0.5f, 1.3f, 1, transition);
 
             Vector2 position = this.position;
             Color bgColor = (evilTransition <= 0) ? Color.White : Constants.BADDIECOLOR;

@@ -264,7 +264,7 @@ namespace TalnoNo
             // height is titleHeight scaled the same way, capped at 256. Example: width 512 with
             // titleHeight 64 gives 128 source rows.
             int split = titleHeight * 1024 / width;	// y pixel coordinate in the source of the split 
-            split = (int)Math.Min(split, 256);
+            split = Math.Min(split, 256);
 
             Vector2 uiPosition = position + new Vector2(0, height / -2);
 
@@ -286,7 +286,7 @@ namespace TalnoNo
             int remainingHeightPixels = (height - titleHeight) * 1024 / width;
 
             // maximum height to draw in the source
-            int clampedHeight = (int)Math.Min(remainingHeightPixels, 766);
+            int clampedHeight = Math.Min(remainingHeightPixels, 766);
 
             // lower position of the AlertBox
             Vector2 lowerPosition = uiPosition + new Vector2(0, titleHeight);
@@ -334,8 +334,7 @@ namespace TalnoNo
                 return 0;
 
             Vector2 textSize = font.MeasureString(text);
-            Vector2 textVec = new Vector2((float)textSize.X, textSize.Y);
-            Vector2 center = GetAlignment(textAlign, textVec);
+            Vector2 center = GetAlignment(textAlign, textSize);
 
             Assets.screenManager.spritebatch.DrawString(font, text, position, color, rotation * -1, center, size, SpriteEffects.None, 0);
             return textSize.X;
@@ -1086,9 +1085,8 @@ namespace TalnoNo
 
 
             str = str.Remove(len - 4, 4);
-            string toReturn = str + ":" + firstPart + "." + secondPart;
 
-            return toReturn;
+            return str + ":" + firstPart + "." + secondPart;
         }
 
         /// <summary>

@@ -379,7 +379,7 @@ namespace TalnoNo
 			// placeholder is drawn instead.
 			if (ArrayHasScores(curScoreArray))
 			{
-				Vector2 startPos = new Vector2(container.X, (int)(container.Y + listOffset));
+				Vector2 startPos = new Vector2(container.X, container.Y + listOffset);
 				
 				for (int i=0; i < curScoreArray.scores.Length; i++)
 				{

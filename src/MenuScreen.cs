@@ -95,7 +95,7 @@ namespace TalnoNo
 			if (UseScrollingBackground)
 			{
 				// Background drifts left at 40 pixels per second.
-				picPosition.X -= 40*(float)elapsedTime;
+				picPosition.X -= 40*elapsedTime;
 				
 				// Once moved half its width left it jumps back right by one full width, so the two
 				// copies drawn in DrawScrollingBackground appear to scroll without end.

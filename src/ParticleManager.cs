@@ -774,8 +774,7 @@ namespace TalnoNo
         private void OnGoodieSparks(object sender, EventArgs e)
         {
             ParticleSpray spray = (ParticleSpray)sender;
-            Vector2 position = spray.Position;
-            GoodieSpark(position);
+            GoodieSpark(spray.Position);
         }
 
 

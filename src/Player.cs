@@ -449,8 +449,7 @@ namespace TalnoNo
         {
             bubbleTimer = Helpers.Clamp(bubbleTimer + Helpers.GetDelta(elapsedTime, 4f), 0, 1);
 
-            float for_lerp = Helpers.smoothstep(bubbleTimer);
-            position = Helpers.Lerp(bubbleEnterPos, bubbleTargetPos, for_lerp);
+            position = Helpers.Lerp(bubbleEnterPos, bubbleTargetPos, Helpers.smoothstep(bubbleTimer));
 
             position.Y += Helpers.Pulse(BONUSSPEED, 3);
 

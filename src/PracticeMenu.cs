@@ -555,8 +555,7 @@ namespace TalnoNo
             // while it is selected.
             for (int i = 0; i < MenuEntries.Count; i++)
             {
-                MenuEntry entry = MenuEntries[i];
-                entry.UpdateInput(elapsedTime, inputManager);
+                MenuEntries[i].UpdateInput(elapsedTime, inputManager);
             }
         }
 
