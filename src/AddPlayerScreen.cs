@@ -309,7 +309,7 @@ namespace TalnoNo
             // Four fixed slots: the first Count show joined players in list order and the rest
             // show the join prompt; both branches advance by PORTRAITGAP so slots keep their
             // columns.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 if (i < Constants.players.Count)
                 {

@@ -95,7 +95,7 @@ namespace TalnoNo
         public override void UpdateInput(float elapsedTime, InputManager inputManager)
         {
             // B from any of the four controllers skips the whole epilogue.
-            for (int index = 0; index < 4; index++)
+            for (int index = 0; index < Constants.MAXPLAYERS; index++)
             {
                 if (inputManager.PressB(index))
                 {

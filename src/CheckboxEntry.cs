@@ -37,9 +37,9 @@ namespace TalnoNo
             DrawButton(
                 screenTransition,
                 Constants.BUTTONBACKCOLOR,
-                new Color(255, 220, 0),
+                Constants.BUTTONBACKHOVERCOLOR,
                 Constants.BUTTONTEXTCOLOR,
-                new Color(255, 255, 160),
+                Constants.BUTTONTEXTHOVERCOLOR,
                 new Vector2(0, 0)
                 );
 

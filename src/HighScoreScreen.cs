@@ -220,7 +220,7 @@ namespace TalnoNo
 			if (flashTransition < 1.0f)
 				flashTransition = Helpers.GetDelta(elapsedTime, 0.4f, flashTransition);
 			
-			for (int index=0; index < 4; index++)
+			for (int index=0; index < Constants.MAXPLAYERS; index++)
 			{
 			
 				if (inputManager.PressB(index))

@@ -1016,7 +1016,7 @@ namespace TalnoNo
             
             // All four controller slots are polled, so any pad can pause the game or add players,
             // even one that has not joined; the first press in a frame opens one screen.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 if (inputManager.PressStart(i))
                 {

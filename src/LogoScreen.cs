@@ -58,7 +58,7 @@ namespace TalnoNo
 
         public override void UpdateInput(float elapsedTime, InputManager inputManager)
         {
-            for (int player = 0; player < 4; player++)
+            for (int player = 0; player < Constants.MAXPLAYERS; player++)
             {
                 if (inputManager.PressA(player) && !isLoading)
                 {

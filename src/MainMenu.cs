@@ -87,7 +87,7 @@ namespace TalnoNo
         {
             // Holding Home and End on any of the four pads sets adventure progress to 19 before
             // the range check below.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 if (ScreenManager.inputmanager.HoldHome(i) && ScreenManager.inputmanager.HoldEnd(i))
                 {
@@ -222,7 +222,7 @@ namespace TalnoNo
 
             // Every connected pad can steer the same shared selection; when several pads press in
             // one frame, they apply in pad order.
-            for (int i = 0; i < 4; i++) // 4 = max players
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 // Main menu specific controls
                 if (selectedEntry <= 3) // 4 starting menu entries

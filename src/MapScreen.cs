@@ -537,7 +537,7 @@ namespace TalnoNo {
                 return false;
             }
             // A, B or Start from any of the four players picks the city.
-            for(int p=0;p<4;p++) {
+            for(int p=0;p<Constants.MAXPLAYERS;p++) {
                 if(inputManager.PressA(p) || inputManager.PressB(p) || inputManager.PressStart(p)) {
                     FlyToCity();
                     return true;

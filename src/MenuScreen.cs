@@ -141,7 +141,7 @@ namespace TalnoNo
 			if (MenuEntries.Count > 0)
 			{
 				// Polls all four controller slots, so any player can drive the menu.
-				for (int i=0; i < 4; i++)
+				for (int i=0; i < Constants.MAXPLAYERS; i++)
 				{
 					if (inputManager.PressSysDown(i))
 					{

@@ -151,7 +151,7 @@ namespace TalnoNo
 		public override void UpdateInput (float elapsedTime, InputManager inputManager)
 		{
 		
-			for (int i=0; i < 4; i++)
+			for (int i=0; i < Constants.MAXPLAYERS; i++)
 			{
 				// B on any controller acts like Done.
 				if (inputManager.PressB(i))

@@ -160,7 +160,7 @@ namespace TalnoNo
         public override void UpdateInput(float elapsedTime, InputManager inputManager)
         {
             // get out with B or Start
-            for (int player = 0; player < 4; player++)
+            for (int player = 0; player < Constants.MAXPLAYERS; player++)
             {
                 if (inputManager.PressB(player) || inputManager.PressStart(player))
                 {

@@ -418,7 +418,7 @@ namespace TalnoNo
             //All players come from the sides, just to reduce "spawn camping"
             if (Helpers.RandInt(2) == 0)
             {
-                pos.X = -64;
+                pos.X = -PLANESIZE;
             }
             else
             {

@@ -57,7 +57,7 @@ namespace TalnoNo
 
         public override void UpdateInput(float elapsedTime, InputManager inputManager)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 if (inputManager.PressB(i))
                 {

@@ -84,7 +84,7 @@ namespace TalnoNo
             if (playRolloverSounds) UpdateRolloverSound();
 
             // Any of the four controllers may drive the dialog, not only the one that opened it.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 // With allowExit false the player must answer, because B no longer closes the
                 // dialog.

@@ -376,7 +376,7 @@ namespace TalnoNo
         /// </summary>
         public override void UpdateInput(float elapsedTime, InputManager inputManager)
         {
-            for (int player = 0; player < 4; player++)
+            for (int player = 0; player < Constants.MAXPLAYERS; player++)
             {
                 if (inputManager.PressB(player))
                 {

@@ -137,7 +137,7 @@ namespace TalnoNo {
 		
         public override void DrawButton(float screenTransition)
         {
-            DrawButton(screenTransition, Constants.BUTTONBACKCOLOR, new Color(255, 220, 0), Constants.BUTTONTEXTCOLOR, new Color(255, 255, 160), new Vector2(0,0));
+            DrawButton(screenTransition, Constants.BUTTONBACKCOLOR, Constants.BUTTONBACKHOVERCOLOR, Constants.BUTTONTEXTCOLOR, Constants.BUTTONTEXTHOVERCOLOR, new Vector2(0,0));
         }
 		
 		public Rectangle GetSliderBoundary()
@@ -170,11 +170,11 @@ namespace TalnoNo {
 			
             // The track art reaches 16 pixels past the slider rect on each side, matching
             // sliderBuffer, and the inner width adds those 32 back.
-            Vector2 sliderLeftBorder = new Vector2(sliderRect.X-16, sliderRect.Y + sliderRect.Height / 2);
-            Vector2 sliderRightBorder = new Vector2(sliderRect.X + sliderRect.Width+16, sliderRect.Y + sliderRect.Height / 2);
+            Vector2 sliderLeftBorder = new Vector2(sliderRect.X-sliderBuffer, sliderRect.Y + sliderRect.Height / 2);
+            Vector2 sliderRightBorder = new Vector2(sliderRect.X + sliderRect.Width+sliderBuffer, sliderRect.Y + sliderRect.Height / 2);
             Vector2 sliderInnerBorder = sliderLeftBorder + new Vector2(Sprites.menu.sliderLeft.rectangle.Width, 0);
             int sliderInnerBorderWidth = sliderRect.Width - Sprites.menu.sliderLeft.rectangle.Width - Sprites.menu.sliderRight.rectangle.Width;
-            sliderInnerBorderWidth+=32;
+            sliderInnerBorderWidth+=sliderBuffer*2;
 			Helpers.Draw(Sprites.menu.sliderCenter, sliderInnerBorder, color, 0.0f, 1.0f, new Vector2(0, (Sprites.menu.sliderCenter.rectangle.Height/2)), new Vector2(sliderInnerBorderWidth, Sprites.menu.sliderCenter.rectangle.Height));
 			Helpers.Draw(Sprites.menu.sliderInsideCenter, sliderInnerBorder, highlightColor, 0.0f, 1.0f, new Vector2(0, (Sprites.menu.sliderCenter.rectangle.Height/2)), new Vector2(sliderInnerBorderWidth, Sprites.menu.sliderCenter.rectangle.Height));
 			Helpers.Draw(Sprites.menu.sliderLeft, sliderLeftBorder, color, 0.0f, 1.0f, TextAlign.leftCenter);

@@ -107,7 +107,7 @@ namespace TalnoNo
 	        stateTransition = Helpers.GetDelta(elapsedTime, 1f, stateTransition);
 
 	        // if any player has pressed A, we dismiss it
-	        for(int i=0; i<4; i++)
+	        for(int i=0; i<Constants.MAXPLAYERS; i++)
 		        if(Assets.screenManager.inputmanager.PressA(i))
 			        return false;
 	        return true;

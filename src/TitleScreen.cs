@@ -171,7 +171,7 @@ namespace TalnoNo
         {
             // Every controller is polled, so whichever one the player picks up can start the game;
             // the first one to press in a frame takes control.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MAXPLAYERS; i++)
             {
                 if (inputManager.PressA(i) || inputManager.PressStart(i))
                 {
