@@ -136,20 +136,20 @@ namespace TalnoNo.Tests
     public class AdventureTests
     {
         readonly GameFixture fixture;
-        readonly Driver game;
+        readonly Driver driver;
 
         public AdventureTests(GameFixture fixture)
         {
             this.fixture = fixture;
-            game = new Driver(fixture);
+            driver = new Driver(fixture);
         }
 
         Level Start(int progress, bool challengeUnlock = false)
         {
-            game.NewProfile(progress, challengeUnlock);
+            driver.NewProfile(progress, challengeUnlock);
             Helpers.StartAdventure(Assets.screenManager, progress);
             Level level = fixture.RunUntilTop<Level>(1200);
-            game.FlyThroughControlTip(level);
+            driver.FlyThroughControlTip(level);
             return level;
         }
 
@@ -158,7 +158,7 @@ namespace TalnoNo.Tests
         {
             Powerup key = Driver.Get<List<Powerup>>(level, "powerups").Find(p => p is TKey);
             for (int i = 0; i < 10 && key.IsActive; i++)
-                game.PlaceAt(Driver.Get<Vector2>(key, "position", typeof(Powerup)));
+                driver.PlaceAt(Driver.Get<Vector2>(key, "position", typeof(Powerup)));
             Assert.Equal(title, Driver.Get<string>(fixture.RunUntilTop<UnlockPopup>(180), "title", typeof(Popup)));
             fixture.Press(Keys.Enter);
             fixture.RunUntilTop<Level>(1200);
@@ -174,7 +174,7 @@ namespace TalnoNo.Tests
         [Fact]
         public void TrialFromMainMenuPlaysIntroAndFirstLevelThenFliesToTheNextCity()
         {
-            game.NewProfile();
+            driver.NewProfile();
             Assets.screenManager.AddScreen(new MainMenu());
             fixture.RunUntilTop<MainMenu>(1200);
             fixture.Press(Keys.Enter);
@@ -182,22 +182,22 @@ namespace TalnoNo.Tests
             fixture.Press(Keys.Escape);
             Level level = fixture.RunUntilTop<Level>(1200);
             Assert.Equal(2, level.GetCurrentLevel().Filters[0].MathValue);
-            game.FlyThroughControlTip(level);
+            driver.FlyThroughControlTip(level);
             Assert.Equal(SignManager.SignState.topWait, Driver.Get<SignManager>(level, "signManager").signstate);
             Assert.Equal(7, Driver.Bubbles(level).Count);
 
             Bubble good = Driver.Find(level, true);
             int points = Driver.Plane.Points;
-            game.Touch(level, good);
+            driver.Touch(level, good);
             Assert.Equal(Bubble.BubbleState.destroyed, good.bubblestate);
             Assert.Equal(points + Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
             Bubble bad = Driver.Find(level, false);
-            game.Touch(level, bad);
+            driver.Touch(level, bad);
             Assert.Equal(Bubble.BubbleState.markedEvil, bad.bubblestate);
             Assert.Equal(Player.PlayerState.dead, Driver.Plane.playerState);
             Assert.Equal(points + Constants.POINTS_PER_BUBBLE, Driver.Plane.Points);
 
-            game.CollectAll(level);
+            driver.CollectAll(level);
             fixture.RunUntilTop<MapScreen>(1200);
             Assert.Equal(1, Driver.Saved().adventureProgress);
             fixture.Frames(200);
@@ -210,7 +210,7 @@ namespace TalnoNo.Tests
         public void TrialLastLevelComesWithItsComicAndEndsOnTheSellScreen()
         {
             Level level = Start(2);
-            game.CollectAll(level);
+            driver.CollectAll(level);
             fixture.RunUntilTop<MapScreen>(1200);
             Assert.Equal(3, Driver.Saved().adventureProgress);
             fixture.Frames(200);
@@ -218,9 +218,9 @@ namespace TalnoNo.Tests
             fixture.RunUntilTop<ComicScreen>(1200);
             fixture.Press(Keys.Escape);
             fixture.RunUntilTop<Level>(1200);
-            game.WaitForPlay(level);
+            driver.WaitForPlay(level);
             Assert.All(Driver.Bubbles(level), b => Assert.IsType<CountryBubble>(b));
-            game.CollectAll(level);
+            driver.CollectAll(level);
             fixture.RunUntilTop<SellScreen>(1200);
         }
 
@@ -240,7 +240,7 @@ namespace TalnoNo.Tests
                 for (int i = 0; i < 3000 && Driver.Plane.Points >= points; i++)
                 {
                     if (Driver.Plane.Points == 0)
-                        game.Touch(level, Driver.Find(level, true));
+                        driver.Touch(level, Driver.Find(level, true));
                     points = Driver.Plane.Points;
                     goodies = Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count;
                     fixture.Frames(1);
@@ -249,7 +249,7 @@ namespace TalnoNo.Tests
                 Assert.Equal(Player.PlayerState.dead, Driver.Plane.playerState);
                 Assert.Equal(goodies + 1, Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count);
 
-                game.CollectAll(level);
+                driver.CollectAll(level);
                 Assert.Null(Driver.Get<Boss[]>(level, "levelBoss"));
                 fixture.RunUntilTop<ComicScreen>(1200);
                 fixture.Press(Keys.Escape);
@@ -276,7 +276,7 @@ namespace TalnoNo.Tests
                 Level level = Start(19, challengeUnlock: true);
                 TakeKey<InfinitePowerup>(level, Resource.MenuInfiniteUnlockTitle);
                 Assert.True(Driver.Saved().infiniteUnlock);
-                game.CollectAll(level);
+                driver.CollectAll(level);
                 fixture.RunUntilTop<ComicScreen>(1200);
                 Assert.Equal(0, Driver.Saved().adventureProgress);
                 fixture.Press(Keys.Escape);

@@ -47,7 +47,7 @@ namespace TalnoNo.Tests
                 ScoreEntry entry = Constants.challengeScores.scores[0];
                 Assert.Equal("Tester", entry.name);
                 Assert.InRange(played, 1, 1500);
-                Assert.InRange(TimeOf(entry.score), 30f, 30f + played * GameFixture.FRAME);
+                Assert.InRange(TimeOf(entry.score), Constants.CHALLENGE_PENALTY, Constants.CHALLENGE_PENALTY + played * GameFixture.FRAME);
                 Assert.Equal("Slowcoach", Constants.challengeScores.scores[1].name);
                 Assert.Equal(entry.score, StorageManager.LoadChallengeScores().scores[0].score);
             });

@@ -11,12 +11,12 @@ namespace TalnoNo.Tests
     public class RulesTests
     {
         readonly GameFixture fixture;
-        readonly Driver game;
+        readonly Driver driver;
 
         public RulesTests(GameFixture fixture)
         {
             this.fixture = fixture;
-            game = new Driver(fixture);
+            driver = new Driver(fixture);
         }
 
         static bool IsWord(Bubble bubble, Func<Word, bool> type)
@@ -26,12 +26,12 @@ namespace TalnoNo.Tests
 
         Level Play(Level.LevelType type, int bubbles = 6)
         {
-            game.NewProfile();
+            driver.NewProfile();
             LevelFilter filter = new LevelFilter(LevelFilter.ModeType.MathMultiple, 3);
             filter.MaxBubbles = bubbles;
             Level level = new Level(new[] { new LevelInfo(filter), new LevelInfo(filter) }, type, 0);
             Assets.screenManager.AddScreen(level);
-            game.WaitForPlay(level);
+            driver.WaitForPlay(level);
             return level;
         }
 
@@ -43,7 +43,7 @@ namespace TalnoNo.Tests
         [Fact]
         public void EverySignHasGoodBubblesThatFitItAndBadOnesThatDoNot()
         {
-            game.NewProfile();
+            driver.NewProfile();
             var signs = new (LevelFilter filter, string text, Func<Bubble, bool> fits)[] {
                 (new LevelFilter(LevelFilter.ModeType.MathMultiple, 7), Resource.ModeMultiplesOf + " 7", b => int.Parse(b.Text) % 7 == 0),
                 (new LevelFilter(LevelFilter.ModeType.GrammarNouns), Resource.ModeNouns, b => IsWord(b, Helpers.IsNoun)),
@@ -78,7 +78,7 @@ namespace TalnoNo.Tests
         [Fact]
         public void ABadBubbleKillsThePlaneOnlyAfterItsGracePeriod()
         {
-            game.NewProfile();
+            driver.NewProfile();
             Player plane = Driver.Plane;
             plane.Initialize();
             plane.ResetGracePeriod();
@@ -102,7 +102,7 @@ namespace TalnoNo.Tests
             fixture.Frames(60);
             Assert.Equal(start + 1f, Clock(level), 2);
             float before = Clock(level);
-            game.Touch(level, Driver.Find(level, false));
+            driver.Touch(level, Driver.Find(level, false));
             Assert.Equal(before + 12 * GameFixture.FRAME + Constants.CHALLENGE_PENALTY, Clock(level), 2);
         }
 
@@ -112,19 +112,19 @@ namespace TalnoNo.Tests
             Level level = Play(Level.LevelType.infinite);
             Assert.Equal(10.9f, Clock(level), 1);
             float before = Clock(level);
-            game.Touch(level, Driver.Find(level, true));
+            driver.Touch(level, Driver.Find(level, true));
             Assert.Equal(before - 12 * GameFixture.FRAME + 2f, Clock(level), 2);
 
             while (Driver.Bubbles(level).FindAll(b => b.IsGoodie && b.bubblestate == Bubble.BubbleState.normal).Count > 1)
-                game.Touch(level, Driver.Find(level, true));
+                driver.Touch(level, Driver.Find(level, true));
             Assert.Equal(Level.LevelState.normal, Driver.State(level));
-            game.Touch(level, Driver.Find(level, true));
+            driver.Touch(level, Driver.Find(level, true));
             Assert.Equal(Level.LevelState.victory, Driver.State(level));
             Assert.NotNull(Driver.Find(level, false));
 
-            game.WaitForPlay(level);
+            driver.WaitForPlay(level);
             Assert.Equal(9.9f, Clock(level), 1);
-            game.CollectAll(level);
+            driver.CollectAll(level);
             Assert.Equal(Level.LevelState.victory, Driver.State(level));
         }
 
@@ -143,7 +143,7 @@ namespace TalnoNo.Tests
         public void InfiniteRunIsLostByOneBadBubble()
         {
             Level level = Play(Level.LevelType.infinite);
-            game.Touch(level, Driver.Find(level, false));
+            driver.Touch(level, Driver.Find(level, false));
             Assert.Equal(Player.PlayerState.gameOver, Driver.Plane.playerState);
             fixture.RunUntilTop<InfiniteReport>(180);
         }
@@ -151,7 +151,7 @@ namespace TalnoNo.Tests
         [Fact]
         public void TheOctopusAppearsAwayFromThePlanes()
         {
-            game.NewProfile();
+            driver.NewProfile();
             Driver.Plane.Position = Helpers.GetScreenCenter();
             for (int i = 0; i < 50; i++)
             {
