@@ -32,19 +32,6 @@ namespace TalnoNo
             base.OnSelectEntry(activator);
         }
 
-        public override void DrawButton(float screenTransition)
-        {
-            DrawButton(
-                screenTransition,
-                Constants.BUTTONBACKCOLOR,
-                Constants.BUTTONBACKHOVERCOLOR,
-                Constants.BUTTONTEXTCOLOR,
-                Constants.BUTTONTEXTHOVERCOLOR,
-                new Vector2(0, 0)
-                );
-
-        }
-
         public override void DrawButton(float screenTransition, Color unselectedColor, Color hoverColor, Color textUnselectedColor, Color textHoverColor, Vector2 offset)
         {
             Rectangle boundary = GetBoundary();

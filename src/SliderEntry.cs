@@ -135,11 +135,6 @@ namespace TalnoNo {
 			return new Vector2(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
         }
 		
-        public override void DrawButton(float screenTransition)
-        {
-            DrawButton(screenTransition, Constants.BUTTONBACKCOLOR, Constants.BUTTONBACKHOVERCOLOR, Constants.BUTTONTEXTCOLOR, Constants.BUTTONTEXTHOVERCOLOR, new Vector2(0,0));
-        }
-		
 		public Rectangle GetSliderBoundary()
 		{
 			Rectangle boundary = GetBoundary();
